@@ -1,0 +1,9 @@
+namespace ZaldaTra
+{
+	public class ZaldaTraUtil
+	{
+		public ZaldaTraUtil ()
+		{
+		}
+	}
+}

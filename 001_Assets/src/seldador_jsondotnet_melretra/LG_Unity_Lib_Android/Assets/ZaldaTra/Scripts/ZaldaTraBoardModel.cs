@@ -1,0 +1,13 @@
+using System;
+
+namespace ZaldaTra
+{
+	public class ZaldaTraBoardNewCountModel
+	{
+		public ZaldaTraBoardNewCountModel ()
+		{
+		}
+		
+		public String newCount { get; set; }
+	}
+}
