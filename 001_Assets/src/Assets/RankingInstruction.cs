@@ -49,7 +49,7 @@ public class RankingInstruction : UserInterface
 		this.Initialize(false);
 		if (!RankingInstruction.DataReflesh)
 		{
-			UserInterface.Mode = 100;
+			base.Mode = 100;
 		}
 	}
 
@@ -63,10 +63,10 @@ public class RankingInstruction : UserInterface
 		{
 			return;
 		}
-		switch (UserInterface.Mode)
+		switch (base.Mode)
 		{
 		case 0:
-			if (UserInterface.ModeTimer == 0f)
+			if (base.ModeTimer == 0f)
 			{
 				Loading.ForceOn();
 				ServerAPIController.RankingGetData(1, 0, 1, 100);
@@ -74,25 +74,25 @@ public class RankingInstruction : UserInterface
 			if (ServerAPIController.Completed)
 			{
 				ServerAPIController.PostRankingGetData(0);
-				UserInterface.Mode += 2;
+				base.Mode += 2;
 			}
 			if (ServerAPIController.Error || ServerAPIController.TimeOut)
 			{
-				UserInterface.Mode++;
+				base.Mode++;
 			}
 			break;
 		case 1:
-			if (UserInterface.ModeTimer == 0f)
+			if (base.ModeTimer == 0f)
 			{
 				this.simpleDialogue = SimpleDialogue.RequestErrorDialogue();
 			}
 			if (this.simpleDialogue == null)
 			{
-				UserInterface.Mode--;
+				base.Mode--;
 			}
 			break;
 		case 2:
-			if (UserInterface.ModeTimer == 0f)
+			if (base.ModeTimer == 0f)
 			{
 				Loading.ForceOn();
 				ServerAPIController.RankingGetFriendData(1, 0);
@@ -101,25 +101,25 @@ public class RankingInstruction : UserInterface
 			{
 				ServerAPIController.PostRankingGetFriendData(0);
 				RankingInstruction.DataReflesh = false;
-				UserInterface.Mode = 100;
+				base.Mode = 100;
 			}
 			if (ServerAPIController.Error || ServerAPIController.TimeOut)
 			{
-				UserInterface.Mode++;
+				base.Mode++;
 			}
 			break;
 		case 3:
-			if (UserInterface.ModeTimer == 0f)
+			if (base.ModeTimer == 0f)
 			{
 				this.simpleDialogue = SimpleDialogue.RequestErrorDialogue();
 			}
 			if (this.simpleDialogue == null)
 			{
-				UserInterface.Mode--;
+				base.Mode--;
 			}
 			break;
 		case 100:
-			if (UserInterface.ModeTimer == 0f)
+			if (base.ModeTimer == 0f)
 			{
 				Loading.ForceReset();
 				this.InitializeWindow();
@@ -130,21 +130,21 @@ public class RankingInstruction : UserInterface
 			{
 				this.Scroll.Active = true;
 				this.windowMain.ChangeFosterParent();
-				UserInterface.Mode++;
+				base.Mode++;
 			}
 			break;
 		case 101:
-			if (UserInterface.ModeTimer == 0f)
+			if (base.ModeTimer == 0f)
 			{
 				UserInterface.ResetPushed();
 			}
 			if (UserInterface.CheckPushed(2110))
 			{
-				UserInterface.Mode = 999;
+				base.Mode = 999;
 			}
 			if (UserInterface.CheckPushed(2120))
 			{
-				UserInterface.Mode = 999;
+				base.Mode = 999;
 			}
 			if (UserInterface.CheckPushed(2130))
 			{
@@ -176,7 +176,7 @@ public class RankingInstruction : UserInterface
 			}
 			break;
 		case 999:
-			if (UserInterface.ModeTimer == 0f)
+			if (base.ModeTimer == 0f)
 			{
 				this.Close();
 			}
@@ -202,7 +202,7 @@ public class RankingInstruction : UserInterface
 		this.headLine = this.MakePartsGroup("title_base", "title_base", "title_rankingmode");
 		this.windowMain = this.MakePartsGroup("window11", "window11", "maskon_05");
 		this.AddPartsGroup(this.windowMain, "maskoff_05", "Z_text_bg");
-		this.timeLeft = this.AddFontLetterSet(this.windowMain, this.GetTimeLeftString(), this.GetPosition("Z_text") + new Vector2(0f, 0.03f), new Vector2(0.9f, 0.9f), new Color(1f, 1f, 1f, 1f), default(Vector2), 0f, true, true, UserInterface.UserInterfaceSortingOrderParts, 0);
+		this.timeLeft = this.AddFontLetterSet(this.windowMain, this.GetTimeLeftString(), this.GetPosition("Z_text") + new Vector2(0f, 0.03f), new Vector2(0.9f, 0.9f), new Color(1f, 1f, 1f, 1f), default(Vector2), 0f, true, true, base.UserInterfaceSortingOrderParts, 0);
 		this.buttonClose = this.MakePartsGroup("btn_close", "btn_close");
 		this.buttonSetUp = this.MakePartsGroup("btn_setup", "btn_setup");
 		this.buttonTabFriend = this.MakePartsGroup("btn_friends_off", "btn_friends_off");
@@ -313,7 +313,7 @@ public class RankingInstruction : UserInterface
 		this.rankingUnit = new RankingUnit[list.Count];
 		for (int i = 0; i < list.Count; i++)
 		{
-			this.rankingUnit[i] = this.AddRankingUnit(this.windowMain, this.Scroll, list[i], i + 1, this.unitPos + this.unitStep * (float)i, UserInterface.UserInterfaceSortingOrderParts, 3);
+			this.rankingUnit[i] = this.AddRankingUnit(this.windowMain, this.Scroll, list[i], i + 1, this.unitPos + this.unitStep * (float)i, base.UserInterfaceSortingOrderParts, 3);
 		}
 	}
 

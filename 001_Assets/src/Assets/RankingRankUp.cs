@@ -67,10 +67,10 @@ public class RankingRankUp : UserInterface
 		{
 			return;
 		}
-		switch (UserInterface.Mode)
+		switch (base.Mode)
 		{
 		case 0:
-			if (UserInterface.ModeTimer == 0f)
+			if (base.ModeTimer == 0f)
 			{
 				this.InitializeWindow();
 				this.SetEnabled(true);
@@ -79,11 +79,11 @@ public class RankingRankUp : UserInterface
 			if (this.windowMain.CheckTaskCompleted())
 			{
 				this.windowMain.ChangeFosterParent();
-				UserInterface.Mode++;
+				base.Mode++;
 			}
 			break;
 		case 1:
-			if (UserInterface.ModeTimer == 0f)
+			if (base.ModeTimer == 0f)
 			{
 				this.moveFrameUnit = 200f / (float)(RankingRankUp.PlayerRankOld - this.playerRank);
 				if (this.moveFrameUnit > 40f)
@@ -106,15 +106,15 @@ public class RankingRankUp : UserInterface
 					this.SetMoveRankingUnit(i - 1, -this.unitStep, new Vector2(0f, 0f), 0f, this.moveFrameUnit);
 				}
 			}
-			if (UserInterface.ModeTimer >= this.moveFrame + this.moveFrameUnit)
+			if (base.ModeTimer >= this.moveFrame + this.moveFrameUnit)
 			{
 				this.OpenButton();
-				UserInterface.Mode++;
+				base.Mode++;
 			}
 			break;
 		case 2:
 		{
-			if (UserInterface.ModeTimer == 0f)
+			if (base.ModeTimer == 0f)
 			{
 				this.Scroll.Active = true;
 				UserInterface.ResetPushed();
@@ -122,7 +122,7 @@ public class RankingRankUp : UserInterface
 			this.GenerateFireworks();
 			if (UserInterface.CheckPushed(70010))
 			{
-				UserInterface.Mode = 999;
+				base.Mode = 999;
 			}
 			int index = UserInterface.CheckPushed(70020, ServerAPIController.SACRankingFriend.Count);
 			if (index != -1)
@@ -130,12 +130,12 @@ public class RankingRankUp : UserInterface
 				InfoUser infoUser = ServerAPIController.SACGameFriendIndex[ServerAPIController.SACRankingFriend[index].Get_UserId()];
 				InformResult.InformUserMid = infoUser.Get_LineMid();
 				InformResult.UnitNumber = index;
-				UserInterface.Mode++;
+				base.Mode++;
 			}
 			break;
 		}
 		case 3:
-			if (UserInterface.ModeTimer == 0f)
+			if (base.ModeTimer == 0f)
 			{
 				GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefab/InformConfirmPrefab"));
 				InformConfirm.Type = 1;
@@ -146,16 +146,16 @@ public class RankingRankUp : UserInterface
 			{
 				if (UserInterface.CheckPushed(6110))
 				{
-					UserInterface.Mode--;
+					base.Mode--;
 				}
 				if (UserInterface.CheckPushed(6120))
 				{
-					UserInterface.Mode++;
+					base.Mode++;
 				}
 			}
 			break;
 		case 4:
-			if (UserInterface.ModeTimer == 0f)
+			if (base.ModeTimer == 0f)
 			{
 				InformResult.Type = 1;
 				InformResult.Parent = this;
@@ -165,11 +165,11 @@ public class RankingRankUp : UserInterface
 			this.GenerateFireworks();
 			if (this.informResult == null)
 			{
-				UserInterface.Mode -= 2;
+				base.Mode -= 2;
 			}
 			break;
 		case 999:
-			if (UserInterface.ModeTimer == 0f)
+			if (base.ModeTimer == 0f)
 			{
 				this.Close();
 			}
@@ -200,7 +200,7 @@ public class RankingRankUp : UserInterface
 		this.AddPartsGroup(this.headLine, "title_rankup");
 		this.windowMain = this.MakePartsGroup("window10", "window10", "maskon_window03_body_base");
 		this.AddPartsGroup(this.windowMain, "window_gra_top", "window10_text_base");
-		this.timeLeft = this.AddFontLetterSet(this.windowMain, this.GetTimeLeftString(), this.GetPosition("window10_text") + new Vector2(0f, 0.03f), new Vector2(0.9f, 0.9f), new Color(1f, 1f, 1f, 1f), default(Vector2), 0f, true, true, UserInterface.UserInterfaceSortingOrderParts, 0);
+		this.timeLeft = this.AddFontLetterSet(this.windowMain, this.GetTimeLeftString(), this.GetPosition("window10_text") + new Vector2(0f, 0.03f), new Vector2(0.9f, 0.9f), new Color(1f, 1f, 1f, 1f), default(Vector2), 0f, true, true, base.UserInterfaceSortingOrderParts, 0);
 		this.buttonClose = this.MakePartsGroup("btn_close", "btn_close");
 		Vector2 position = this.GetPosition("list02_base");
 		RankingUnit.DefineOffset(this.GetPosition("icon_pf") - position, this.GetPosition("ranking01_icon") - position, this.GetPosition("icon_S") - position, this.GetPosition("username_text") - position + new Vector2(-0.41f, 0.09f), this.GetPosition("character_icon") - position, this.GetPosition("num") - position + new Vector2(1f, 0f));
@@ -221,12 +221,12 @@ public class RankingRankUp : UserInterface
 		this.buttonInform = new TextureMapPartsGroup[sACRankingFriend.Count];
 		for (int i = 0; i < sACRankingFriend.Count; i++)
 		{
-			this.rankingUnit[i] = this.AddRankingUnit(this.windowMain, this.Scroll, sACRankingFriend[i], i + 1, this.unitPos + this.unitStep * (float)i, UserInterface.UserInterfaceSortingOrderParts, 3);
+			this.rankingUnit[i] = this.AddRankingUnit(this.windowMain, this.Scroll, sACRankingFriend[i], i + 1, this.unitPos + this.unitStep * (float)i, base.UserInterfaceSortingOrderParts, 3);
 			if (i < RankingRankUp.PlayerRankOld && i >= this.playerRank)
 			{
 				if (sACRankingFriend[i].Get_RankingHighScore() != 0L)
 				{
-					this.buttonInform[i] = this.AddRankingRankUpButton(this.windowMain, "btn_inform_small", this.unitPos + this.unitStep * (float)i + this.buttonOffset, this.buttonHit, UserInterface.UserInterfaceSortingOrderParts + 1, 3);
+					this.buttonInform[i] = this.AddRankingRankUpButton(this.windowMain, "btn_inform_small", this.unitPos + this.unitStep * (float)i + this.buttonOffset, this.buttonHit, base.UserInterfaceSortingOrderParts + 1, 3);
 					this.buttonInform[i].Hit = this.buttonHit;
 					this.buttonInform[i].LinkSwipeScroll(this.Scroll);
 				}

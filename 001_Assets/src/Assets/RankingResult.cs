@@ -56,10 +56,10 @@ public class RankingResult : UserInterface
 		{
 			return;
 		}
-		switch (UserInterface.Mode)
+		switch (base.Mode)
 		{
 		case 0:
-			if (UserInterface.ModeTimer == 0f)
+			if (base.ModeTimer == 0f)
 			{
 				this.SetEnabled(true);
 				this.Open();
@@ -68,17 +68,17 @@ public class RankingResult : UserInterface
 			{
 				this.Scroll.Active = true;
 				this.windowMain.ChangeFosterParent();
-				UserInterface.Mode++;
+				base.Mode++;
 			}
 			break;
 		case 1:
-			if (UserInterface.ModeTimer == 0f)
+			if (base.ModeTimer == 0f)
 			{
 				UserInterface.ResetPushed();
 			}
 			if (UserInterface.CheckPushed(6310))
 			{
-				UserInterface.Mode = 999;
+				base.Mode = 999;
 			}
 			if (UserInterface.CheckPushed(6320))
 			{
@@ -102,7 +102,7 @@ public class RankingResult : UserInterface
 			}
 			break;
 		case 999:
-			if (UserInterface.ModeTimer == 0f)
+			if (base.ModeTimer == 0f)
 			{
 				this.Close();
 			}
@@ -213,7 +213,7 @@ public class RankingResult : UserInterface
 		this.rankingUnit = new RankingUnit[list.Count];
 		for (int i = 0; i < list.Count; i++)
 		{
-			this.rankingUnit[i] = this.AddRankingUnit(this.windowMain, this.Scroll, list[i], i + 1, this.unitPos + this.unitStep * (float)i, UserInterface.UserInterfaceSortingOrderParts, 3);
+			this.rankingUnit[i] = this.AddRankingUnit(this.windowMain, this.Scroll, list[i], i + 1, this.unitPos + this.unitStep * (float)i, base.UserInterfaceSortingOrderParts, 3);
 		}
 	}
 

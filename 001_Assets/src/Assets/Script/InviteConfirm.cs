@@ -3,7 +3,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using CodeStage.AntiCheat.ObscuredTypes;
 
 public class InviteConfirm : UserInterface {
 	

@@ -2,7 +2,6 @@
 
 using UnityEngine;
 
-using CodeStage.AntiCheat.ObscuredTypes;
 
 public class InviteReward : UserInterface {
 	

@@ -34,7 +34,7 @@ public class LaserOut : MonoBehaviour
 	{
 		if (CommonController.SystemPause || SceneGameController.GamePause) return;
 		
-		if (CommonController.CheckThreshold(timer, timerOld, animationSpeed)) {
+		if (CommonController.CheckThreshold(timer, timerOld, (int)animationSpeed)) {
 			timer -= animationSpeed;
 			timerOld -= animationSpeed;
 			pattern++;

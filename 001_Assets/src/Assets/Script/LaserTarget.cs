@@ -25,7 +25,7 @@ public class LaserTarget : Target
 		ModeOld = Mode;
 		
 		switch (Mode) {
-		case ModeDisplay:
+		case ModeAppear:
 			if (target == null || !target.Attacking)
 				Mode = ModeFadeOut;
 			break;
@@ -57,7 +57,7 @@ public class LaserTarget : Target
 		ScaleDefine = new Vector2(.5f, .5f);
 		Period = 16;
 
-		Mode = ModeOld = ModeDisplay;
+		Mode = ModeOld = ModeAppear;
 		ModeTimer = 0f;
 		GeneralTimer = 0f;
 

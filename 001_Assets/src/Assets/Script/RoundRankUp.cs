@@ -215,7 +215,7 @@ public class RoundRankUp : UserInterface
 				InformResult.InformUserMid = RoundInstruction.RankingFriendNew[RoundInstruction.PlayerRankNew].Get_LineMid();
 
 				// タイプの指定
-				InformResult.Type = InformResult.Unit.PlayerType.FriendByRankUp;
+				InformResult.Type = InformResult.TypeRoundRankUp;
 
 				// プレハブを実体化する
 				GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefab/InformResultPrefab"));

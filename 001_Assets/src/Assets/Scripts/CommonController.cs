@@ -45,6 +45,7 @@ public class CommonController : MonoBehaviour
 	
 		public const int PlayerLevelMax = 200;														// プレイヤーのレベル最大値
 		public const int UpgradeLevelMax = 200;														// 強化レベル最大値
+		public enum UpgradeType { Charge, Decrease, Item, Count }									// 強化の種類
 		public const int PaddleKindCountMax = 200;													// パドルの種類の最大数
 		public const int PaddleLevelCapCountMax = 20;												// パドルのレベルの刻み(cap)の最大数
 		public const int PaddleLevelMax = 200;														// パドルのレベル最大値
@@ -1812,7 +1813,7 @@ public class CommonController : MonoBehaviour
 
 		///////////////////////////////////////////////////////////////////////////////
 		// リセット時間をチェックして、マップシーンをロードしなおす
-		public static bool LoadSceneMap(bool toMap)
+		public static bool LoadSceneMap(bool toMap = true)
 		{
 				if (Preferences.InfoPlayer.Get_TutorialLevel() == 3 && System.DateTime.Now >= UpdateTimeLogin) {
 						Debug.Log("Login Time Expired " + UpdateTimeLogin + " -> " + System.DateTime.Now);

@@ -75,7 +75,7 @@ public class OfferConfirm : UserInterface
 		case 2:
 			if (ModeTimer == 0) {
 				Loading.ForceOn ();
-				ServerAPIController.MailCreateData (CurrentUser.Get_UserId (), (int)InfoMail.TypeEp, 0, 0);
+				ServerAPIController.MailCreateData (CurrentUser.Get_UserId (), Mail.SendKindRequestEp, 0, 0);
 			}
 			if (ServerAPIController.Completed) {
 				ServerAPIController.PostMailCreateData ();

@@ -241,7 +241,7 @@ public class PaddleSelect : UserInterface {
 			for (int i = 0; i < 8; i++) {
 				if (CheckPushed (3140 + i)) {
 
-					PaddleInstruction.Type = (int)Preferences.PaddleInstructionType.Select;
+					PaddleInstruction.Type = PaddleInstruction.TypePlayer;
 					PaddleInstruction.CurrentUser = Preferences.InfoPlayer;
 					PaddleInstruction.CurrentKind = SelectPage * 8 + i;
 

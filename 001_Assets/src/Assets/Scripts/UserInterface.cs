@@ -46,7 +46,7 @@ public class UserInterface : MonoBehaviour
 	public bool		AboveMenu;
 	public bool		Completed;
 
-	public void Initialize(bool aboveMenu)
+	public void Initialize(bool aboveMenu = false)
 	{
 		// UnitPrefab ロード
 		BoostIconPrefab = (GameObject)Resources.Load("Prefab/BoostIconPrefab");
@@ -486,7 +486,7 @@ public class UserInterface : MonoBehaviour
 	}
 	
 	// ユーザー情報アイコン追加
-	public UserIcon AddUserIcon(TextureMapPartsGroup group, InfoUser infoUser, Vector2 position, Vector2 scale, int sortingOrder, int materialType)
+	public UserIcon AddUserIcon(TextureMapPartsGroup group, InfoUser infoUser, Vector2 position, Vector2 scale, int sortingOrder, int materialType = 0)
 	{
 		GameObject gameObject = (GameObject)Instantiate(UserIconPrefab);
 		UserIcon userIcon = gameObject.GetComponent<UserIcon>();
@@ -526,7 +526,7 @@ public class UserInterface : MonoBehaviour
 	}
 	
 	// キャラクター追加
-	public Character AddCharacter(TextureMapPartsGroup group, int kind, int pattern, Vector2 position, Vector2 scale, int sortingOrder, int materialType)
+	public Character AddCharacter(TextureMapPartsGroup group, int kind, int pattern, Vector2 position, Vector2 scale, int sortingOrder, int materialType = 0)
 	{
 		GameObject gameObject = (GameObject)Instantiate(CharacterPrefab);
 		Character character = gameObject.GetComponent<Character>();
@@ -546,7 +546,7 @@ public class UserInterface : MonoBehaviour
 	}
 	
 	// パドルランクアイコン追加
-	public PaddleRankIcon AddPaddleRankIcon(TextureMapPartsGroup group, int rank, Vector2 position, Vector2 scale, int sortingOrder, int materialType)
+	public PaddleRankIcon AddPaddleRankIcon(TextureMapPartsGroup group, int rank, Vector2 position, Vector2 scale, int sortingOrder, int materialType = 0)
 	{
 		GameObject gameObject = (GameObject)Instantiate(PaddleRankIconPrefab);
 		PaddleRankIcon paddleRankIcon = gameObject.GetComponent<PaddleRankIcon>();
@@ -576,7 +576,7 @@ public class UserInterface : MonoBehaviour
 	}
 
 	// 数字セットプレハブ
-	public FigureSet2 AddFigureSet2(TextureMapPartsGroup group, long value, long valueMax, long valueDispStep, int font, string format, bool centering, Vector2 position, int sortingOrder, int materialType)
+	public FigureSet2 AddFigureSet2(TextureMapPartsGroup group, long value, long valueMax, long valueDispStep, int font, string format, bool centering, Vector2 position, int sortingOrder, int materialType = 0)
 	{
 		GameObject gameObject = (GameObject)Instantiate(FigureSet2Prefab);
 		FigureSet2 figureSet = gameObject.GetComponent<FigureSet2>();
@@ -617,7 +617,7 @@ public class UserInterface : MonoBehaviour
 	}
 	
 	// 数字セットプレハブ
-	public FigureSet2 AddFigureSet2(TextureMapPartsGroup group, long value, long valueMax, long valueDispStep, long valueBase, int font, string format, bool centering, Vector2 position, int sortingOrder, int materialType)
+	public FigureSet2 AddFigureSet2(TextureMapPartsGroup group, long value, long valueMax, long valueDispStep, long valueBase, int font, string format, bool centering, Vector2 position, int sortingOrder, int materialType = 0)
 	{
 		GameObject gameObject = (GameObject)Instantiate(FigureSet2Prefab);
 		FigureSet2 figureSet = gameObject.GetComponent<FigureSet2>();
@@ -658,7 +658,7 @@ public class UserInterface : MonoBehaviour
 	}
 	
 	// 文字セットプレハブ
-	public FontLetterSet AddFontLetterSet(TextureMapPartsGroup group, string str, Vector2 position, Vector2 scale, Color color, Vector2 areaSize, float feed, bool centeringHorizontal, bool centeringVertical, int sortingOrder, int materialType)
+	public FontLetterSet AddFontLetterSet(TextureMapPartsGroup group, string str, Vector2 position, Vector2 scale, Color color, Vector2 areaSize, float feed, bool centeringHorizontal, bool centeringVertical, int sortingOrder, int materialType = 0)
 	{
 		GameObject gameObject = (GameObject)Instantiate(FontLetterSetPrefab);
 		FontLetterSet fontLetterSet = gameObject.GetComponent<FontLetterSet>();
@@ -926,7 +926,7 @@ public class UserInterface : MonoBehaviour
 		return epSendButton;
 	}
 
-	public SwipeScroll MakeSwipeScroll(UserInterface parent, int type, bool active, Vector2 position, Vector2 hit, Vector2 scrollArea, Vector2 activeMargin, bool bound)
+	public SwipeScroll MakeSwipeScroll(UserInterface parent, int type, bool active, Vector2 position, Vector2 hit, Vector2 scrollArea, Vector2 activeMargin, bool bound = true)
 	{
 		GameObject gameObject = (GameObject)Instantiate(SwipeScrollPrefab);
 		SwipeScroll swipeScroll = gameObject.GetComponent<SwipeScroll>();
@@ -990,7 +990,7 @@ public class UserInterface : MonoBehaviour
 		group.AddTask(new float[]{30, 0f, 8f, 2, 1, 1, 0, 0, 4});
 	}
 
-	public void AddTaskSetOpenCenterCancelButton(TextureMapPartsGroup group, int buttonId, int pushType, int pushable, int pushed)
+	public void AddTaskSetOpenCenterCancelButton(TextureMapPartsGroup group, int buttonId, int pushType = 1, int pushable = 1, int pushed = 0)
 	{
 		// 本体を開く
 		group.AddTask(new float[]{30, 0f, 12f, 2, 0, 0, 1, 1});
@@ -1005,7 +1005,7 @@ public class UserInterface : MonoBehaviour
 		group.AddTask(new float[]{30, 0f, 8f, 2, 1, 1, 0, 0});
 	}
 
-	public void AddTaskSetOpenRightCancelButton(TextureMapPartsGroup group, int buttonId, int pushType, int pushable, int pushed)
+	public void AddTaskSetOpenRightCancelButton(TextureMapPartsGroup group, int buttonId, int pushType = 1, int pushable = 1, int pushed = 0)
 	{
 		// 本体を開く
 		group.AddTask(new float[]{30, 0f, 12f, 2, 0, 0, 1, 1});
@@ -1032,7 +1032,7 @@ public class UserInterface : MonoBehaviour
 		group.AddTask(new float[]{20, 0f, 8f, 2, 0, 0, 2, 0});
 	}
 
-	public void AddTaskSetOpenCenterDecideButton(TextureMapPartsGroup group, int buttonId, int pushType, int pushable, int pushed)
+	public void AddTaskSetOpenCenterDecideButton(TextureMapPartsGroup group, int buttonId, int pushType = 1, int pushable = 1, int pushed = 0)
 	{
 		// 本体を開く
 		group.AddTask(new float[]{30, 0f, 12f, 2, 0, 0, 1, 1});
@@ -1041,7 +1041,7 @@ public class UserInterface : MonoBehaviour
 		group.AddTask(new float[]{10, 0f, buttonId, pushType, pushable, pushed, 0, 1});
 	}
 	
-	public void AddTaskSetOpenCenterDecideButtonBubble(TextureMapPartsGroup group, int buttonId, int pushType, int pushable, int pushed)
+	public void AddTaskSetOpenCenterDecideButtonBubble(TextureMapPartsGroup group, int buttonId, int pushType = 1, int pushable = 1, int pushed = 0)
 	{
 		// 本体を開く
 		group.AddTask(new float[]{30, 0f, 12f, 2, 0, 0, 1, 1});
@@ -1050,13 +1050,13 @@ public class UserInterface : MonoBehaviour
 		group.AddTask(new float[]{11, 0f, buttonId, pushType, pushable, pushed, 0, 1});
 	}
 
-	public void AddTaskSetOpenCenterDecideButtonDirect(TextureMapPartsGroup group, int buttonId, int pushType, int pushable, int pushed)
+	public void AddTaskSetOpenCenterDecideButtonDirect(TextureMapPartsGroup group, int buttonId, int pushType = 1, int pushable = 1, int pushed = 0)
 	{
 		// ボタン
 		group.AddTask(new float[]{12, 0f, buttonId, pushType, pushable, pushed, 0, 1});
 	}
 
-	public void AddTaskSetOpenCenterDecideButtonDirect2(TextureMapPartsGroup group, int buttonId, int pushType, int pushable, int pushed)
+	public void AddTaskSetOpenCenterDecideButtonDirect2(TextureMapPartsGroup group, int buttonId, int pushType = 1, int pushable = 1, int pushed = 0)
 	{
 		// 本体を開く
 		group.AddTask(new float[]{30, 0f, 12f, 2, 0, 0, 1, 1});
@@ -1071,7 +1071,7 @@ public class UserInterface : MonoBehaviour
 		group.AddTask(new float[]{30, 0f, 8f, 2, 1, 1, 0, 0});
 	}
 	
-	public void AddTaskSetOpenLeftDecideButton(TextureMapPartsGroup group, int buttonId, int pushType, int pushable, int pushed)
+	public void AddTaskSetOpenLeftDecideButton(TextureMapPartsGroup group, int buttonId, int pushType = 1, int pushable = 1, int pushed = 0)
 	{
 		// 本体を開く
 		group.AddTask(new float[]{30, 0f, 12f, 2, 0, 0, 1, 1});
@@ -1092,7 +1092,7 @@ public class UserInterface : MonoBehaviour
 		group.AddTask(new float[]{20, 0f, 8f, 2, 0, 0, -2, 0});
 	}
 
-	public void AddTaskSetOpenRightDecideButton(TextureMapPartsGroup group, int buttonId, int pushType, int pushable, int pushed)
+	public void AddTaskSetOpenRightDecideButton(TextureMapPartsGroup group, int buttonId, int pushType = 1, int pushable = 1, int pushed = 0)
 	{
 		// 本体を開く
 		group.AddTask(new float[]{30, 0f, 12f, 2, 0, 0, 1, 1});
@@ -1113,7 +1113,7 @@ public class UserInterface : MonoBehaviour
 		group.AddTask(new float[]{20, 0f, 8f, 2, 0, 0, 2, 0});
 	}
 	
-	public void AddTaskSetOpenLowerDecideButtonBubble(TextureMapPartsGroup group, int buttonId, int pushType, int pushable, int pushed)
+	public void AddTaskSetOpenLowerDecideButtonBubble(TextureMapPartsGroup group, int buttonId, int pushType = 1, int pushable = 1, int pushed = 0)
 	{
 		// 本体を開く
 		group.AddTask(new float[]{30, 0f, 12f, 2, 0, 0, 1, 1});

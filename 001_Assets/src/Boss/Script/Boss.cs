@@ -15,6 +15,9 @@ public class Boss : Enemy {
 	public const int ParameterSize = 400;
 	public const int FlagListSize  = 201;
 
+	// ボスの種類
+	public enum BossType { KaniA2, KaniB2, IkaA, IkaB, TakoA, TakoB, UfoA, UfoB }
+
 	// パラメータコマンド
 	public const int ParameterCommandAngle         =  0;
 	public const int ParameterCommandAngleAdd      =  1;
@@ -660,19 +663,19 @@ public class Boss : Enemy {
 						if (is2dBoss(type) == true) {
 							switch (motion) {
 							case 2:
-								if (type == ((int)BossManager.BossType.KaniA2)) {
+								if (type == ((int)BossType.KaniA2)) {
 									GameObject effectGameObject = (GameObject)Instantiate((GameObject)Resources.Load("Boss/Prefab/kani_henshin00"));
 									effectGameObject.transform.position = transform.position;
 								}
-								if (type == ((int)BossManager.BossType.IkaA)) {
+								if (type == ((int)BossType.IkaA)) {
 									GameObject effectGameObject = (GameObject)Instantiate((GameObject)Resources.Load("Boss/Prefab/ika_henshin00"));
 									effectGameObject.transform.position = transform.position;
 								}
-								if (type == ((int)BossManager.BossType.TakoA)) {
+								if (type == ((int)BossType.TakoA)) {
 									GameObject effectGameObject = (GameObject)Instantiate((GameObject)Resources.Load("Boss/Prefab/tako_henshin00"));
 									effectGameObject.transform.position = transform.position;
 								}
-								if (type == ((int)BossManager.BossType.UfoA)) {
+								if (type == ((int)BossType.UfoA)) {
 									GameObject effectGameObject = (GameObject)Instantiate((GameObject)Resources.Load("Boss/Prefab/ufo_henshin00"));
 									effectGameObject.transform.position = transform.position;
 								}
@@ -1352,10 +1355,10 @@ public class Boss : Enemy {
 	}
 	
 	public bool is2dBoss(int type) {
-		return ((type == ((int)BossManager.BossType.KaniA2)) ||
-		        (type == ((int)BossManager.BossType.IkaA  )) ||
-		        (type == ((int)BossManager.BossType.TakoA )) ||
-		        (type == ((int)BossManager.BossType.UfoA  )));
+		return ((type == ((int)BossType.KaniA2)) ||
+		        (type == ((int)BossType.IkaA  )) ||
+		        (type == ((int)BossType.TakoA )) ||
+		        (type == ((int)BossType.UfoA  )));
 	}
 	
 	#endregion

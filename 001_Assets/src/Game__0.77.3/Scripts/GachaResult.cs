@@ -142,8 +142,8 @@ public class GachaResult : UserInterface {
 			if (config.Skill [i] != 0) {
 				ConfigSkill skill = CommonController.SkillDefine [config.Skill [i]];
 		
-				characterSkillName [i] = AddFontLetterSet (windowMain, "◆ " + skill.Name, new Vector2 (-2.25f, -1.16f - 1.12f * i + 0.03f), new Vector2 (1f, 1f), new Color (1f, 1f, 0f, 1f), new Vector2 ());
-				characterSkillInstruction [i] = AddFontLetterSet (windowMain, skill.MakeInstruction (level), new Vector2 (-2.25f, -1.49f - 1.12f * i + 0.03f), new Vector2 (0.9f, 0.9f), new Color (1f, 1f, 1f, 1f), new Vector2 (), 0.3f, false, false);
+				characterSkillName [i] = AddFontLetterSet (windowMain, "◆ " + skill.Name, new Vector2 (-2.25f, -1.16f - 1.12f * i + 0.03f), new Vector2 (1f, 1f), new Color (1f, 1f, 0f, 1f), new Vector2 (), 0.44f, false, false, UserInterfaceSortingOrderParts);
+				characterSkillInstruction [i] = AddFontLetterSet (windowMain, skill.MakeInstruction (level), new Vector2 (-2.25f, -1.49f - 1.12f * i + 0.03f), new Vector2 (0.9f, 0.9f), new Color (1f, 1f, 1f, 1f), new Vector2 (), 0.3f, false, false, UserInterfaceSortingOrderParts);
 			}
 		}
 		

@@ -50,7 +50,7 @@ public class EpSend : MonoBehaviour
 			button.PartsList[0].SetRendererEnabledParts(true);
 			button.PartsList[1].SetRendererEnabledParts(false);
 
-			button.Pushable = (int)UserInterface.PushableType.Current;
+			button.Pushable = TextureMapPartsGroup.PushableEnable;
 
 			time.SetColor(new Color(1.0f, 1.0f, 1.0f, 0.0f));
 		}
@@ -59,7 +59,7 @@ public class EpSend : MonoBehaviour
 			button.PartsList[0].SetRendererEnabledParts(false);
 			button.PartsList[1].SetRendererEnabledParts(true);
 
-			button.Pushable = (int)UserInterface.PushableType.Non;
+			button.Pushable = TextureMapPartsGroup.PushableDisable;
 
 			time.SetColor(new Color(1.0f, 1.0f, 1.0f, 1.0f));
 

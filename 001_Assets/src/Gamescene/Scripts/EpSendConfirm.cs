@@ -183,7 +183,7 @@ public class EpSendConfirm : UserInterface
 
 				// ＃１：過去に送信した履歴を取得してキー（秒）を取得する（受取リストへ書き込みを行う）
 				// ＃２：受取履歴の更新
-				ServerAPIController.MailCreateData(CurrentUserId, (int)MailKindType.EpSendReceive, (int)MailModeType.EpSendRequest, CommonController.ReceiveEnergyPoint);
+				ServerAPIController.MailCreateData(CurrentUserId, Mail.SendKindReceiveEpUnreturnable, Mail.GetKindEp, CommonController.ReceiveEnergyPoint);
 			}
 
 			if(ServerAPIController.Completed == true)
@@ -231,7 +231,7 @@ public class EpSendConfirm : UserInterface
 
 				// ＃１：過去に送信した履歴を取得してキー（秒）を取得する（受取リストへ書き込みを行う）
 				// ＃２：受取履歴の更新
-				ServerAPIController.MailCreateData(CurrentUserId, (int)MailKindType.EpSend, (int)MailModeType.EpSendRequest, CommonController.ReceiveEnergyPoint);
+				ServerAPIController.MailCreateData(CurrentUserId, Mail.SendKindReceiveEpReturnable, Mail.GetKindEp, CommonController.ReceiveEnergyPoint);
 			}
 
 			if(ServerAPIController.Completed == true)

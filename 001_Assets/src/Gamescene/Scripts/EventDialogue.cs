@@ -157,7 +157,7 @@ public class EventDialogue : UserInterface
 
 
 
-				SimpleDialogue.Type = SimpleDialogue.SimpleMessage;
+				SimpleDialogue.Type = SimpleDialogue.TypeRetry;
 				SimpleDialogue.Message = "ネットワーク状態が不安定です。\n接続状態を確認してください。";
 
 				GameObject dialogue = (GameObject)Instantiate(Resources.Load("Prefab/SimpleDialoguePrefab"));

@@ -488,7 +488,7 @@ public class TextureMapPartsGroup : MonoBehaviour
 		}
 	}
 
-	public void AddTask(float[] parameters)
+	public void AddTask(params float[] parameters)
 	{
 		for (int i = 0; i < 8; i++)
 		{

@@ -17,6 +17,16 @@ public static class Preferences
 	public const int FriendCountMax = 100;
 
 	/// <summary>
+	/// ガチャの商品番号.
+	/// </summary>
+	public enum ItemListType { PremiumGacha1 = 29, NormalGacha1 = 30 }
+
+	/// <summary>
+	/// ボイス番号.
+	/// </summary>
+	public enum VoiceType { Select = 3 }
+
+	/// <summary>
 	/// 認可キー.
 	/// </summary>
 	public static string Key;

@@ -115,7 +115,7 @@ public class LoginBonus : UserInterface {
 			break;
 
 		case 1:
-			if (UserInterface.CheckPushed((int)UserInterfaceCursor.Button0)) {
+			if (UserInterface.CheckPushed(UserInterfaceController.PushedIdLoginBonusClose)) {
 				Mode = 999;
 			}
 			break;
@@ -150,7 +150,7 @@ public class LoginBonus : UserInterface {
 		AddTaskSetOpenFade(black);
 		AddTaskSetOpenUpperWindow(headLine);
 		AddTaskSetOpenCenterWindow(windowMain);
-		AddTaskSetOpenRightCancelButton(buttonClose, (int)UserInterfaceCursor.Button0, 1, 1, 0);
+		AddTaskSetOpenRightCancelButton(buttonClose, UserInterfaceController.PushedIdLoginBonusClose, 1, 1, 0);
 	}
 	
 	void Close() {

@@ -540,7 +540,7 @@ public class MailList : UserInterface {
         AddTaskSetOpenCenterDecideButtonBubble(buttonReceiveAll, 4420, 1, enabled, 0);
         for ( int i = 0;i < mailListUnitCount;++i ) {
             buttonMailList[i].AddTask(new float[]{
-                10.0f, (float)TouchInfo.AREA_TYPE.DECIDE, 4430.0f + (float)i, 1.0f, 1.0f, 0.0f, 0.0f, 1.0f
+                10.0f, 0.0f, 4430.0f + (float)i, 1.0f, 1.0f, 0.0f, 0.0f, 1.0f
                 } );
         }
     }

@@ -362,7 +362,7 @@ public class LoadingAsset : UserInterface
 			{
 				if(CheckPushed(5810))
 				{
-					buttonLeft.Pushable = (buttonRight.Pushable = false);
+					buttonLeft.Pushable = (buttonRight.Pushable = 0);
 					windowCharacter.AddTask(new float[]{ 20f, 0f, (float)scrollFrame, (float)changeFrame, 0f, 0f, scrollWidth, 0f });
 					page--;
 					if(page < 0)
@@ -374,7 +374,7 @@ public class LoadingAsset : UserInterface
 				}
 				if(CheckPushed(5820))
 				{
-					buttonLeft.Pushable = (buttonRight.Pushable = false);
+					buttonLeft.Pushable = (buttonRight.Pushable = 0);
 					windowCharacter.AddTask(new float[]{ 20f, 0f, (float)scrollFrame, (float)changeFrame, 0f, 0f, -scrollWidth, 0f });
 					page++;
 					if(page >= pageCount)
@@ -403,7 +403,7 @@ public class LoadingAsset : UserInterface
 				}
 				if(scrollTimer == scrollFrame)
 				{
-					buttonLeft.Pushable = (buttonRight.Pushable = true);
+					buttonLeft.Pushable = (buttonRight.Pushable = 1);
 					ResetPushed();
 					scrollTimer = 0;
 				}

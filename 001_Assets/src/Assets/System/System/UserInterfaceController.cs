@@ -11,6 +11,8 @@ public class UserInterfaceController : MonoBehaviour
 
 	public const int HighestSortingOrder = 28000;
 
+	public enum STEP_ID { RoundInstructionOpen = 3 }
+
 	public const int PushedIdSimpleDialogueOk = 10;
 
 	public const int PushedIdSimpleConfirmOk = 50;

@@ -230,12 +230,12 @@ public class RoundContinue : UserInterface
 			{
 				// クリスタルが足りません
 				// [YES]で1
-				if(UserInterface.CheckPushed((int)UIParts.ID.OutOfCrystal.YesYesYes))
+				if(UserInterface.CheckPushed(UserInterfaceController.PushedIdOutOfCrystalClose))
 				{
 					Mode = 1;
 				}
 				// [YES]でクリスタルバイシーンへ
-				if(UserInterface.CheckPushed((int)UIParts.ID.OutOfCrystal.YesYesShop))
+				if(UserInterface.CheckPushed(UserInterfaceController.PushedIdOutOfCrystalOk))
 				{
 					Mode = 800;
 				}
@@ -249,11 +249,11 @@ public class RoundContinue : UserInterface
 			}
 			if(crystalShop == null)
 			{
-				if(UserInterface.CheckPushed((int)UIParts.ID.CrystalShop.Success))
+				if(UserInterface.CheckPushed(UserInterfaceController.PushedIdCrystalChargeResultOk))
 				{
 					Mode = 1;
 				}
-				if(UserInterface.CheckPushed((int)UIParts.ID.CrystalShop.Cancel))
+				if(UserInterface.CheckPushed(UserInterfaceController.PushedIdCrystalShopClose))
 				{
 					Mode = 1;
 				}

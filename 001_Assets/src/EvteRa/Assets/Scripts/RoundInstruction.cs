@@ -149,15 +149,15 @@ public class RoundInstruction : UserInterface
 				// シナリオ(始めて起動した時に出る赤字)
 				UserInterfaceController.RequestScenarioOnce("tutorial04");
 			}
-			if(UserInterface.CheckPushed((int)UIParts.ID.RoundInstruction.Close))			// [x]ボタンを押して終了
+			if(UserInterface.CheckPushed(UserInterfaceController.PushedIdRoundInstructionClose))			// [x]ボタンを押して終了
 			{
 				Mode = 999;
 			}
-			if(UserInterface.CheckPushed((int)UIParts.ID.RoundInstruction.StartGame))		// [おしえて]ボタンを押して終了
+			if(UserInterface.CheckPushed(UserInterfaceController.PushedIdRoundInstructionSetUp))		// [おしえて]ボタンを押して終了
 			{
 				Mode = 999;
 			}
-			int index = UserInterface.CheckPushed((int)UIParts.ID.RoundInstruction.EpSend, RankingFriend.Count);
+			int index = UserInterface.CheckPushed(UserInterfaceController.PushedIdRoundInstructionEpSend, RankingFriend.Count);
 			if(index != -1)
 			{
 				EpSendConfirm.CurrentUserId = RankingFriend[index].Get_UserId();
@@ -177,7 +177,7 @@ public class RoundInstruction : UserInterface
 			}
 			if(epSendConfirm == null)
 			{
-				if(UserInterface.CheckPushed((int)UIParts.ID.EpSend.YesYes))
+				if(UserInterface.CheckPushed(UserInterfaceController.PushedIdEpSendConfirmOk))
 				{
 					Mode++;
 				}
@@ -462,14 +462,14 @@ public class RoundInstruction : UserInterface
 			buttonVisible = 0;
 			buttonClose.PartsList[0].SetColor(new Color(0.5f, 0.5f, 0.5f, 1.0f));
 		}
-		AddTaskSetOpenRightCancelButton(buttonClose, (int)UIParts.ID.RoundInstruction.Close, 1, buttonVisible);
-		AddTaskSetOpenLowerDecideButtonBubble(buttonSetUp, (int)UIParts.ID.RoundInstruction.StartGame);
+		AddTaskSetOpenRightCancelButton(buttonClose, UserInterfaceController.PushedIdRoundInstructionClose, 1, buttonVisible);
+		AddTaskSetOpenLowerDecideButtonBubble(buttonSetUp, UserInterfaceController.PushedIdRoundInstructionSetUp);
 		// ランキングフレンドの配置
 		for(int i = 0; i < RankingFriend.Count; i++)
 		{
 			if(buttonEpSend[i] != null)
 			{
-				buttonEpSend[i].AddTask(new float[]{10, 0, (int)UIParts.ID.RoundInstruction.EpSend + i, 1, 1, 0, 0, 1});
+				buttonEpSend[i].AddTask(new float[]{10, 0, UserInterfaceController.PushedIdRoundInstructionEpSend + i, 1, 1, 0, 0, 1});
 			}
 		}
 	}

@@ -255,9 +255,9 @@ public class SceneStartController : UserInterfaceController
 						switch ( ServerAPIController.LineLoginType )
 						{
 							
-							case 0 : Growthy.Growthy.setLoginUser( Preferences.InfoPlayer.Get_LineMid(), Growthy.Growthy.UserLoginType.Default ); break;
+							case 0 : Growthy.Growthy.setLoginUser( Preferences.InfoPlayer.Get_LineMid(), Growthy.Growthy.UserLoginType.UserLoginTypeLine ); break;
 
-							case 1 : Growthy.Growthy.setLoginUser( Preferences.InfoPlayer.Get_LineMid(), Growthy.Growthy.UserLoginType.Mail    ); break;
+							case 1 : Growthy.Growthy.setLoginUser( Preferences.InfoPlayer.Get_LineMid(), Growthy.Growthy.UserLoginType.UserLoginTypeGuest ); break;
 						}
 						Debug.Log("@@@@@@@@ Growthy Set Login User");
 

@@ -127,7 +127,7 @@ public class Ufo : Enemy {
 		if(parameterDefine[type,parameterDefineActive]==0){
 			return false;
 		}
-		Kind=(int)EnemyType.Ufo;
+		Kind=Enemy.KindUfo;
 
 		this.type=type;
 

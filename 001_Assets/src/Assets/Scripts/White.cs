@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// めだまお化け用メーターの白い板
+public class White : MonoBehaviour
+{
+}
