@@ -8,7 +8,9 @@ static class Program
 {
 	static int Main()
 	{
-		Engine.Boot("SceneBoot", typeof(CommonController), typeof(SoundController));
+		// the boot scene's scripts, each kept through the game by DontDestroyOnLoad
+		Engine.Boot("SceneBoot", typeof(CommonController), typeof(SoundController), typeof(ServerAPIController),
+			typeof(ServerAPIController2), typeof(LineAPIController), typeof(IconLoader));
 		Run(1);
 		string line;
 		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)

@@ -84,10 +84,11 @@ namespace UnityEngine
 		public static void LogException(Exception exception, Object context) { LogException(exception); }
 		public static void Break() { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+		// the innermost frame with a source line, else the innermost one
 		static string FirstFrame(Exception e)
 		{
-			string s = e.StackTrace;
-			return s == null ? "" : s.Split('\n')[0].Trim();
+			string[] lines = (e.StackTrace ?? "").Split('\n');
+			return (lines.FirstOrDefault(l => l.Contains(".cs:line")) ?? lines[0]).Trim();
 		}
 	}
 
