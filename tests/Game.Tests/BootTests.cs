@@ -1,0 +1,29 @@
+using System.Linq;
+using Xunit;
+
+public class BootTests
+{
+	[Fact]
+	public void NewPlayerReachesTheFirstTutorial()
+	{
+		using (GameRun run = new GameRun())
+		{
+			string seen = run.Play("frames 600", "screen", "tap 396 568", "frames 1200", "screen");
+			Assert.Contains("やつらは突如飛来した", seen);
+			Assert.Contains("ようこそ！", GameRun.Last(seen));
+			Assert.Single(run.Server.Game.Users.Values, u => u.Session != null);
+		}
+	}
+
+	[Fact]
+	public void ReturningPlayerReachesTheMap()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.Returning();
+			string seen = run.Play(GameRun.ToMap.Concat(new[] { "screen" }).ToArray());
+			Assert.Contains("scene SceneMap", GameRun.Last(seen));
+			Assert.Contains("stageicon_0", GameRun.Last(seen));
+		}
+	}
+}
