@@ -26,4 +26,16 @@ public class BootTests
 			Assert.Contains("stageicon_0", GameRun.Last(seen));
 		}
 	}
+
+	[Fact]
+	public void ServerErrorCodeShowsItsDialog()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.Returning();
+			System.Action expire = () => { foreach (var user in run.Server.Game.Users.Values) user.Session = "expired"; };
+			string seen = run.Play(GameRun.ToMap.Concat(new object[] { expire, "press btn_mpmassage", "frames 120", "screen" }).ToArray());
+			Assert.Contains("接続が切れました。", GameRun.Last(seen));
+		}
+	}
 }

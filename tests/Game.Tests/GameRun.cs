@@ -33,9 +33,10 @@ public class GameRun : IDisposable
 		LoginType = loginType;
 	}
 
-	// runs the commands from the start of the game and gives what the Player printed, each `screen`
-	// with its text lines ("text <y> <letters>") and the names of its other sprites
-	public string Play(params string[] commands)
+	// runs the steps from the start of the game and gives what the Player printed, each `screen`
+	// with its text lines ("text <y> <letters>") and the names of its other sprites. A step is a
+	// Player command, or an Action run here once the Player has done the commands before it.
+	public string Play(params object[] steps)
 	{
 		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"");
 		start.RedirectStandardInput = start.RedirectStandardOutput = true;
@@ -45,12 +46,36 @@ public class GameRun : IDisposable
 		start.Environment["LINE_LOGIN_TYPE"] = LoginType;
 		using (Process player = Process.Start(start))
 		{
-			player.StandardInput.Write(string.Join("\n", commands) + "\nquit\n");
+			List<string> lines = new List<string>();
+			int screens = 0;
+			player.OutputDataReceived += (sender, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };
+			player.BeginOutputReadLine();
+			foreach (object step in steps)
+			{
+				if (step is Action)
+				{
+					player.StandardInput.WriteLine("screen");
+					player.StandardInput.Flush();
+					screens++;
+					while (!player.HasExited && Count(lines, "scene ") < screens) System.Threading.Thread.Sleep(10);
+					((Action)step)();
+				}
+				else
+				{
+					if (((string)step).StartsWith("screen")) screens++;
+					player.StandardInput.WriteLine((string)step);
+				}
+			}
+			player.StandardInput.WriteLine("quit");
 			player.StandardInput.Close();
-			string output = player.StandardOutput.ReadToEnd();
 			player.WaitForExit();
-			return Decode(output);
+			lock (lines) return Decode(string.Join("\n", lines));
 		}
+	}
+
+	static int Count(List<string> lines, string start)
+	{
+		lock (lines) return lines.Count(l => l.StartsWith(start));
 	}
 
 	// the commands that take a new player from the start to the first tutorial's scenario

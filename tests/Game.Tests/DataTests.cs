@@ -1,0 +1,121 @@
+using System.Collections;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The shipped data files, each read by the game's own reader
+public class DataTests
+{
+	// the boot scene's CommonController and SoundController awake (its Start, which goes to the title, never runs),
+	// level data from the game's own Resources
+	public static void Boot()
+	{
+		Engine.Reset();
+		GameObject boot = Engine.Boot("SceneGame", typeof(CommonController), typeof(SoundController));
+		boot.GetComponent<CommonController>().enabled = false;
+		Preferences.RoundData = 1;
+	}
+
+	[Fact]
+	public void DialogueMapGivesItsPartsAtScreenPositionsWithMasks()
+	{
+		Engine.Reset();
+		TextureMapParts.InitializePool();
+		// the friend invite dialogue, as UserInterface.InitializeMap reads it
+		TextureMap map = new GameObject("Map").AddComponent<TextureMap>();
+		map.Initialize("N", 792f, 1136f, 100);
+
+		// N_text01,410,310,140,56: its centre, pixels from the top left to units from the screen centre
+		Assert.Equal(new Vector2(0.84f, 2.30f), map.GetPosition("N_text01"), new V2());
+		Assert.Equal(new Vector2(0.7f, 0.28f), map.GetHit("N_text01"), new V2());
+		Assert.Equal("N_text01", map.GetTextureMapParts("N_text01").PartsSprite.name);
+		// a name used twice is numbered in file order; each line draws 4 above the one before
+		Assert.Equal(new Vector2(0f, 2.43f), map.GetPosition("list01_base", 0), new V2());
+		Assert.Equal(new Vector2(0f, 1.03f), map.GetPosition("list01_base", 1), new V2());
+		Assert.Equal(100 + 4 * 11, map.GetSortingOrder("N_text01"));
+		Assert.Equal(100 + 4 * 18, map.GetSortingOrder("list01_base", 1));
+		// maskon..maskoff: the mask itself, the parts it masks, then plain again
+		Assert.Equal(new[] { 0, 2, 3, 0, 0 }, new[] { "textbox1_icon", "maskon_invitebar_bg", "character_rank", "maskoff_invitebar_bg", "reward_character" }
+			.Select(n => map.GetTextureMapParts(n).MaterialType).ToArray());
+	}
+
+	[Fact]
+	public void RoundMapBuildsItsBlocksWavesAndClearCondition()
+	{
+		Boot();
+		CommonController.InitializePoolsBlocking();
+		BlockMapController.BlockGroupBlockList = new ArrayList();
+		BlockMapController.ReadDefine(1, 0, 0);
+		BlockMapController.ReadBlockMap(1, 0, 0, 0);
+
+		// cleartype "block": all 75 blocks (5 rows of 15) on the first condition only
+		Assert.Equal(2, SceneGameController.RoundClearType[0]);
+		Assert.Equal(new[] { false, true, true }, SceneGameController.RoundCleared);
+		Assert.Equal(75, SceneGameController.RoundClearBlockCount);
+		// itemblock "8,1,1,1,0,...": a draw of 8 with one of items 0..2
+		Assert.Equal(8, SceneGameController.RoundItemBlockLength);
+		Assert.Equal(new[] { 1, 1, 1, 0, 0, 0, 0, 0 }, SceneGameController.RoundItemBlockCount);
+		// the file's 11th line (the first two lie above the screen) is map row 41, its second column block type 1
+		Assert.Equal(0, BlockMapController.BlockMap[0, 41]);
+		Assert.Equal(1, BlockMapController.BlockMap[1, 41]);
+		Assert.Equal(5, BlockMapController.BlockMap[15, 37]);
+		Assert.Equal(0, BlockMapController.BlockMap[1, 36]);
+		Block block = BlockMapController.BlockIndex[1, 41];
+		Assert.Equal(Block.TypeNormal, block.Type);
+		Assert.Equal(new Vector2(-2.8f, 3.0f), block.Position, new V2());
+		Assert.Equal(75, Enumerable.Range(0, 17).SelectMany(x => Enumerable.Range(0, 50).Select(y => BlockMapController.BlockIndex[x, y]))
+			.Where(b => b != null && b.gameObject.activeSelf).Distinct().Count());
+
+		// cleartype "block=50" of 120 blocks, the first row hard ones
+		BlockMapController.ReadDefine(4, 0, 0);
+		Assert.Equal(2, SceneGameController.RoundClearType[0]);
+		Assert.Equal(60, SceneGameController.RoundClearBlockCount);
+		// "invader=8" and its wave: 3 rows of 6 invaders that stay (resident), each counted
+		BlockMapController.ReadDefine(3, 0, 0);
+		Assert.Equal(1, SceneGameController.RoundClearType[0]);
+		Assert.Equal(8, SceneGameController.RoundClearInvaderCount);
+		Object.Instantiate(Resources.Load("Prefab/InvaderSetControllerPrefab"));
+		for (IEnumerator e = CommonController.InitializePools(); e.MoveNext(); ) { }
+		BlockMapController.ReadWaveMap(3, 0, 0, 0);
+		Assert.Single(InvaderSetController.InvaderSetList);
+		Assert.Equal(18, SceneGameController.RoundInvaderCount);
+		BlockMapController.ReadDefine(2, 0, 0);
+		Assert.Equal(0, SceneGameController.RoundClearType[0]);
+	}
+
+	[Fact]
+	public void AreaConfigGivesBallSpeedsAttacksAndBullets()
+	{
+		Boot();
+		CommonController.ReadConfigArea(1);
+		Assert.Equal(0.14f, CommonController.BallSpeed, 5);
+		Assert.Equal(1.5f, CommonController.BallAccelerateMax, 5);
+		Assert.Equal(60f, CommonController.BallAccelerateTime, 5);
+		Assert.Equal(1.3f, CommonController.BulletAccelerateMax, 5);
+
+		ConfigAttack attack = CommonController.ConfigAttackDefine[4];
+		Assert.Equal(new[] { 1, 1, 10, 20, 120, -1 }, new[] { attack.BulletType, attack.BulletCount, attack.BulletInterval, attack.PreInterval, attack.AttackInterval, attack.NextAttack });
+		Assert.Equal(ConfigAttack.BulletAngleResetTypeNormal, attack.BulletAngleResetType);
+		Assert.Equal(ConfigAttack.BulletAngleTypeNormal, attack.BulletAngleType);
+
+		// bullet 1 aims at the centre; speeds are scaled to units a frame, accelerating over 60 frames
+		ConfigBullet bullet = CommonController.ConfigBulletDefine[1];
+		Assert.Equal(ConfigBullet.AngleTypeAimCenter, bullet.AngleType);
+		Assert.Equal(3.0f * CommonController.SpeedBase, bullet.Speed, 5);
+		Assert.Equal(3.0f * CommonController.SpeedBase, bullet.SpeedMin, 5);
+		Assert.Equal(5.0f * CommonController.SpeedBase, bullet.SpeedMax, 5);
+		Assert.Equal(2.0f * CommonController.SpeedBase / 60f, bullet.Acceleration, 6);
+		Assert.Equal(0, bullet.Function);
+		Assert.False(bullet.ChangeSpeedFlag);
+		Assert.False(bullet.WallHitAdjust);
+		Assert.Equal(2f, CommonController.ConfigBulletDefine[2].Power);
+		Assert.Equal(ConfigBullet.AngleTypeNormal, CommonController.ConfigBulletDefine[2].AngleType);
+	}
+}
+
+// vectors equal to 1/1000 of a unit
+class V2 : System.Collections.Generic.IEqualityComparer<Vector2>
+{
+	public bool Equals(Vector2 a, Vector2 b) { return Mathf.Abs(a.x - b.x) < 0.001f && Mathf.Abs(a.y - b.y) < 0.001f; }
+	public int GetHashCode(Vector2 v) { return 0; }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Xunit;
+
+public class MapJobsTests
+{
+	static string Raw(GameRun run, params string[] commands)
+	{
+		int port = (int)typeof(GameRun).GetField("port", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(run);
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"");
+		start.RedirectStandardInput = start.RedirectStandardOutput = true;
+		start.UseShellExecute = false;
+		start.Environment["GAME_SERVER_URL"] = "http://127.0.0.1:" + port;
+		start.Environment["UNITY_DATA_PATH"] = run.DataPath;
+		start.Environment["LINE_LOGIN_TYPE"] = run.LoginType;
+		using (Process player = Process.Start(start))
+		{
+			player.StandardInput.Write(string.Join("\n", commands) + "\nquit\n");
+			player.StandardInput.Close();
+			string output = player.StandardOutput.ReadToEnd();
+			player.WaitForExit();
+			return output + "\nEXIT " + player.ExitCode;
+		}
+	}
+
+	[Fact]
+	public void Scratch()
+	{
+		using (GameRun run = new GameRun())
+		{
+			if (File.Exists("/tmp/mapjobs/returning")) run.Returning();
+			string[] cmds = File.ReadAllLines("/tmp/mapjobs/cmds.txt");
+			File.WriteAllText("/tmp/mapjobs/raw.txt", Raw(run, cmds));
+			File.WriteAllText("/tmp/mapjobs/dec.txt", run.Play(cmds));
+			File.WriteAllText("/tmp/mapjobs/rec.txt", string.Join("\n", run.Server.Game.Users.Values.Where(u => u.Session != null).SelectMany(u => u.Rec.Select(kv => kv.Key + "=" + kv.Value))));
+		}
+	}
+}
