@@ -202,11 +202,17 @@ namespace UnityEngine
 			return types.TryGetValue(name, out found) ? found : null;
 		}
 
-		// prefabs: "XPrefab" holds component X where the build has it
+		// prefabs: "XPrefab" holds component X where the build has it, or the script the game's own
+		// code asks the prefab for where it is not named after the prefab
 		// its tag is the name of the script's topmost class below MonoBehaviour
+		static readonly Dictionary<string, string> scriptOf = new Dictionary<string, string> {
+			{ "Gacha", "GachaAnimationController" }, { "KaniA", "KaniBossB" }, { "KaniBossBulletASet", "BossCubeBulletSet" },
+			{ "BossKaniA2", "Boss" }, { "BossKaniB", "Boss" }, { "BossIkaA", "Boss" }, { "BossIkaB", "Boss" },
+			{ "BossTakoA", "Boss" }, { "BossTakoB", "Boss" }, { "BossUfoA", "Boss" }, { "BossUfoB", "Boss" } };
 		internal static void MakePrefab(GameObject go)
 		{
-			Type type = FindType(go.name.Substring(0, go.name.Length - "Prefab".Length));
+			string name = go.name.Substring(0, go.name.Length - "Prefab".Length), script;
+			Type type = FindType(scriptOf.TryGetValue(name, out script) ? script : name);
 			if (type == null) return;
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				if (t.BaseType == typeof(MonoBehaviour)) go.tag = t.Name;

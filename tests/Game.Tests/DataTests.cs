@@ -6,13 +6,15 @@ using Xunit;
 // The shipped data files, each read by the game's own reader
 public class DataTests
 {
-	// the boot scene's CommonController and SoundController awake (its Start, which goes to the title, never runs),
-	// level data from the game's own Resources
+	// the boot scene: CommonController wakes once a run, as in the game (its Start, which goes on to the title, never runs),
+	// and SoundController; the scene's own BlockMapController; level data from the game's own Resources
 	public static void Boot()
 	{
 		Engine.Reset();
-		GameObject boot = Engine.Boot("SceneGame", typeof(CommonController), typeof(SoundController));
-		boot.GetComponent<CommonController>().enabled = false;
+		if (CommonController.ConfigAttackDefine[0] == null)
+			Engine.Boot("SceneBoot", typeof(CommonController)).GetComponent<CommonController>().enabled = false;
+		Engine.Boot("SceneGame", typeof(SoundController));
+		Object.Instantiate(Resources.Load("Prefab/BlockMapControllerPrefab"));
 		Preferences.RoundData = 1;
 	}
 

@@ -1,3 +1,4 @@
+extern alias server;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -29,6 +30,13 @@ public class EconomyJobsTests
 		using (GameRun run = new GameRun())
 		{
 			run.Returning();
+			if (File.Exists("/tmp/economy/energy.txt"))
+				foreach (var u in run.Server.Game.Users.Values.Where(u => u.Session != null))
+				{
+					u.Rec["RoundCleared"] = "1,1,1," + string.Join(",", Enumerable.Repeat("0", 997));
+					u.Rec["PaddleHave"] = "1,1," + string.Join(",", Enumerable.Repeat("0", 198));
+					u.Rec["PaddleLevel"] = "1,1," + string.Join(",", Enumerable.Repeat("0", 198));
+				}
 			string seen = run.Play(GameRun.ToMap.Concat(File.ReadAllLines("/tmp/economy/cmds.txt")).ToArray());
 			foreach (var u in run.Server.Game.Users.Values.Where(u => u.Session != null))
 				seen += "\nSTATE " + u.CrystalPay + "/" + u.CrystalFree + " " + u.MedalPay + "/" + u.MedalFree + " " + string.Join(";", u.Rec.Select(kv => kv.Key + "=" + kv.Value));

@@ -7,11 +7,18 @@ using Xunit;
 // Ball, paddle and blocks in a round set up the way SceneGameController.Awake sets it up
 public class PlayTests
 {
-	// round 1 of area 1 in the paddle's (Arkanoid) mode, the paddle at its home, the game's config as the server sends it
+	// a round map of area 1 in the paddle's (Arkanoid) mode, the paddle at its home, the game's config as the server sends it
 	static void Round(int map)
 	{
 		DataTests.Boot();
 		CommonController.ReadConfig(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "config.xml")));
+		// a new player as the login's record sets it: level 1, the first paddle, no upgrades or boosts
+		InfoUser player = Preferences.InfoPlayer;
+		player.Set_Level(1);
+		player.Set_PaddleEquipped(0);
+		player.Set_PaddleLevel(0, 0);
+		for (int i = 0; i < 3; i++) player.Set_UpgradeLevel(i, 0);
+		for (int i = 0; i < 6; i++) player.Set_BoostItemEquipped(i, 0);
 		CommonController.InitializePoolsBlocking();
 		for (IEnumerator e = CommonController.InitializePools(); e.MoveNext(); ) { }
 		SceneGameController.GamePause = false;
@@ -102,8 +109,8 @@ public class PlayTests
 	{
 		Round(4);
 		int left = SceneGameController.RoundClearBlockCount;
-		// the top row's second column, a hard block (two hits)
-		int y = 41;
+		// the top row (map row 43), second column: a hard block (two hits)
+		int y = 43;
 		Block block = BlockMapController.BlockIndex[1, y];
 		Assert.Equal(Block.TypeHard, block.Type);
 		Ball ball = Shoot(0f, -2f, 0f);

@@ -31,6 +31,8 @@ public class RoundJobsTests
 		using (GameRun run = new GameRun())
 		{
 			run.Returning();
+			foreach (var u in run.Server.Game.Users.Values.Where(u => u.Session != null))
+				u.Rec["RoundCleared"] = string.Join(",", Enumerable.Range(0, 1000).Select(i => i < 12 ? "1" : "0"));
 			string[] cmds = File.ReadAllLines("/tmp/rj/cmds.txt");
 			File.WriteAllText("/tmp/rj/raw.txt", Raw(run, GameRun.ToMap.Concat(cmds).ToArray()));
 			File.WriteAllText("/tmp/rj/out.txt", (string)typeof(GameRun).GetMethod("Decode", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { File.ReadAllText("/tmp/rj/raw.txt") }));

@@ -109,6 +109,7 @@ public class FriendInstruction : UserInterface
 				}
 				if (windowMain.CheckTaskCompleted() == true)
 				{
+					buttonEpSend.FinishWithParts();
 					epSend.Finish();
 					Finish();
 				}
