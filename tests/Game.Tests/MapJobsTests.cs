@@ -34,10 +34,12 @@ public class MapJobsTests
 			if (File.Exists("/tmp/mapjobs/returning")) run.Returning();
 			if (File.Exists("/tmp/mapjobs/tl"))
 				foreach (var u in run.Server.Game.Users.Values.Where(u => u.Session != null)) u.Rec["TutorialLevel"] = long.Parse(File.ReadAllText("/tmp/mapjobs/tl").Trim());
+			if (File.Exists("/tmp/mapjobs/boost"))
+				foreach (var u in run.Server.Game.Users.Values.Where(u => u.Session != null)) { u.Rec["BoostItemOpened"] = 1L; u.MedalFree = 5000; }
 			string[] cmds = File.ReadAllLines("/tmp/mapjobs/cmds.txt");
 			File.WriteAllText("/tmp/mapjobs/raw.txt", Raw(run, cmds));
 			File.WriteAllText("/tmp/mapjobs/dec.txt", (string)typeof(GameRun).GetMethod("Decode", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { File.ReadAllText("/tmp/mapjobs/raw.txt") }));
-			File.WriteAllText("/tmp/mapjobs/rec.txt", string.Join("\n", run.Server.Game.Users.Values.Where(u => u.Session != null).SelectMany(u => u.Rec.Select(kv => kv.Key + "=" + kv.Value))));
+			File.WriteAllText("/tmp/mapjobs/rec.txt", string.Join("\n", run.Server.Game.Users.Values.Where(u => u.Session != null).SelectMany(u => u.Rec.Select(kv => kv.Key + "=" + kv.Value).Concat(new[] { "Medal=" + u.MedalFree + "," + u.MedalPay, "Crystal=" + u.CrystalFree + "," + u.CrystalPay }))));
 		}
 	}
 }

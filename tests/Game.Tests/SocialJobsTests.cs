@@ -36,7 +36,7 @@ public class SocialJobsTests
 		{
 			run.Returning();
 			Player(run).Rec["Energy"] = 0L;
-			File.WriteAllText("/tmp/social/ep.txt", Raw(run, Map("screen")));
+			File.WriteAllText("/tmp/social/ep.txt", Raw(run, Map("tap 396 741", "frames 90", "screen", "press btn_start", "frames 90", "screen")));
 		}
 	}
 }

@@ -56,7 +56,13 @@ public class FleetParts : MonoBehaviour
 	private void ChangeSprite(int pat)
 	{
 		SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
-		spriteRenderer.sprite = sprites[21 + pat];
+		spriteRenderer.sprite = sprites[SpriteStart() + pat];
+	}
+
+	//パーツの画像の先頭番号
+	protected virtual int SpriteStart()
+	{
+		return 21;
 	}
 
 	//画像の色変更
