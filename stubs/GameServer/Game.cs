@@ -59,6 +59,7 @@ namespace GameServer
 
 		const long CrystalMax = 9999, MedalMax = 999999, EnergyPointMax = 990;
 		const long Week = 7 * 24 * 3600;
+		const long MailKeep = 30 * 24 * 3600;
 		static readonly long RankingEpoch = new DateTimeOffset(2015, 1, 5, 0, 0, 0, TimeSpan.FromHours(9)).ToUnixTimeSeconds();	// a Monday, Japan time
 
 		static readonly Dictionary<string, int> arrays = new Dictionary<string, int> {
@@ -157,6 +158,7 @@ namespace GameServer
 				throw new ApiError(ErrorSession, "session expired");
 			}
 			session = u.Session;
+			RecoverEnergy(u, Now());
 			switch (r.Path) {
 			case "/user/getdata":
 				return List(Record(Member((int)Long(r, "MemberNo"))));
@@ -207,13 +209,13 @@ namespace GameServer
 				return CreateMail(u, r);
 			case "/mail/readdata":
 				Mail mail = Mails.FirstOrDefault(m => m.Id == Long(r, "MailId") && m.To == u.Id);
-				if (mail == null) {
-					throw new ApiError(ErrorRequest, "no such mail");
+				if (mail == null || Expired(mail)) {
+					throw new ApiError(ErrorRequest, "no such mail or kept too long");
 				}
 				return mail.Open ? List() : List(ReadMail(u, mail));
 			case "/mail/readall":
 				long last = Long(r, "MailId");
-				return Mails.Where(m => m.To == u.Id && !m.Open && m.Id <= last).ToList().Select(m => (object)ReadMail(u, m)).ToList();
+				return Mails.Where(m => m.To == u.Id && !m.Open && m.Id <= last && !Expired(m)).ToList().Select(m => (object)ReadMail(u, m)).ToList();
 			case "/ranking/getdata":
 				return List(Ranking(u, (int)Long(r, "Type"), null, (int)Long(r, "Offset"), (int)Long(r, "Count")));
 			case "/ranking/getfrienddata":
@@ -320,8 +322,7 @@ namespace GameServer
 			}
 			long now = Now();
 			if (u.Saved != 0) {
-				Recover(u, "Energy", "EnergyRecoveryRest", Data.SettingInts("EnergyMax")[0], Data.SettingInt("EnergyRecoverTime"), now - u.Saved);
-				Recover(u, "EnergyRanking", "EnergyRankingRecoveryRest", Data.SettingInts("EnergyRankingMax")[0], Data.SettingInt("EnergyRankingRecoverTime"), now - u.Saved);
+				RecoverEnergy(u, now);
 			}
 			long last = (long)u.Rec["LoginDate"];
 			if (last == 0 || JapanDay(last) != JapanDay(now)) {
@@ -344,15 +345,26 @@ namespace GameServer
 			return DateTimeOffset.FromUnixTimeSeconds(time).ToOffset(TimeSpan.FromHours(9)).Date;
 		}
 
-		// energy that came back while the player was away
+		// energy comes back with time on the server as on the device, at each request
+		void RecoverEnergy(User u, long now)
+		{
+			Recover(u, "Energy", "EnergyRecoveryRest", Data.SettingInts("EnergyMax")[0], Data.SettingInt("EnergyRecoverTime"), now - u.Saved);
+			Recover(u, "EnergyRanking", "EnergyRankingRecoveryRest", Data.SettingInts("EnergyRankingMax")[0], Data.SettingInt("EnergyRankingRecoverTime"), now - u.Saved);
+			u.Saved = now;
+		}
+
+		// the timer goes on from where it was; it starts when the energy falls below the maximum
 		static void Recover(User u, string key, string restKey, int max, int time, long elapsed)
 		{
-			long energy = (long)u.Rec[key];
+			long energy = (long)u.Rec[key], rest = (long)u.Rec[restKey];
 			if (energy < max) {
-				energy = Math.Min(max, energy + elapsed / time);
+				rest = (rest == 0 ? time : rest) - elapsed;
+				for (; energy < max && rest <= 0; rest += time) {
+					energy++;
+				}
 			}
 			u.Rec[key] = energy;
-			u.Rec[restKey] = energy >= max ? 0 : time - elapsed % time;
+			u.Rec[restKey] = energy >= max ? 0 : rest;
 		}
 
 		User Member(int id)
@@ -508,6 +520,11 @@ namespace GameServer
 			int stage = (int)Long(r, "StageNo");
 			Give(u, 2, (long)Math.Round(Long(r, "GetMedal") * double.Parse(Str(r, "GetMedalRatio"), CultureInfo.InvariantCulture)));
 			int crystal;
+			if (Long(r, "EndReason") == 0) {
+				long[] cleared = Arr(u, "RoundCleared");
+				cleared[stage] = 1;
+				SetArr(u, "RoundCleared", cleared);
+			}
 			if (Long(r, "EndReason") == 0 && Data.RoundCrystal.TryGetValue(stage, out crystal) && crystal > 0 && u.CheckPoints.Add(stage)) {
 				SendMail(u.Id, 0, 109, "1", "" + crystal);
 			}
@@ -595,6 +612,12 @@ namespace GameServer
 				SendMail(u.Id, 0, 100, "3", "" + Data.SettingInt("SendEnergyPoint"));
 			}
 			return List();
+		}
+
+		// a mail is kept 30 days; after that it can't be received
+		static bool Expired(Mail mail)
+		{
+			return Now() - mail.Regist > MailKeep;
 		}
 
 		Dictionary<string, object> ReadMail(User u, Mail mail)

@@ -8,11 +8,8 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public int sortingOrder;
-		public string sortingLayerName = "Default";
 		Material mat;
 		public Material material { get { return mat ?? (mat = new Material(Shader.Find("Sprites/Default"))); } set { mat = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 
 	public sealed class SpriteRenderer : Renderer
@@ -24,17 +21,8 @@ namespace UnityEngine
 	// art is not on these machines: sprites and textures are blank, named after their path
 	public sealed class Sprite : Object
 	{
-		public Texture2D texture;
-		public Rect rect;
-		public Vector2 pivot;
-		public float pixelsPerUnit = 100f;
-		public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0)); } }
-		public Rect textureRect { get { return rect; } }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-		{
-			return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture == null ? "" : texture.name };
-		}
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { name = texture.name }; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
 	}
 
 	public class Texture : Object
@@ -73,56 +61,42 @@ namespace UnityEngine
 
 	public sealed class Material : Object
 	{
-		public Shader shader;
 		public Texture mainTexture;
-		public Color color = Color.white;
-		public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
-		public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; color = source.color; name = source.name; }
+		public Material(Shader shader) { name = shader.name; }
 	}
 
 	public sealed class TextAsset : Object
 	{
 		public byte[] bytes { get; internal set; }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
-		public override string ToString() { return text; }
 	}
 
-	public sealed class Font : Object { }
 
 	public sealed class AudioClip : Object
 	{
-		public float length { get { return 0f; } }
 	}
 
 	// sound is not played: a clip "plays" for no time
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f;
-		public bool loop, mute, playOnAwake = true;
+		public float volume = 1f;
+		public bool loop, playOnAwake = true;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = clip != null && loop; }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c) { }
-		public void PlayOneShot(AudioClip c, float volumeScale) { }
 	}
 
 	public sealed class ParticleSystem : Component
 	{
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
-		public void Clear() { }
 	}
 
 	public sealed class Animation : Behaviour, System.Collections.IEnumerable
 	{
-		public bool isPlaying { get { return false; } }
 		public System.Collections.IEnumerator GetEnumerator() { return new AnimationState[0].GetEnumerator(); }
-		public bool Play() { return true; }
 		public bool Play(string animation) { return true; }
-		public void Stop() { }
 	}
 
 	public sealed class AnimationState
@@ -133,10 +107,7 @@ namespace UnityEngine
 	public sealed class Camera : Behaviour
 	{
 		public float orthographicSize = Screen.height / 200f;
-		public bool orthographic = true;
 		public Rect rect = new Rect(0, 0, 1, 1);
-		public Color backgroundColor;
-		public float depth;
 
 		public static Camera main
 		{
@@ -180,21 +151,12 @@ namespace UnityEngine
 
 	public class YieldInstruction { }
 
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal float seconds;
-		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
 		internal System.Collections.IEnumerator routine;
 		internal object wait;
 		internal int frame;
-		internal float until;
 		internal bool done;
 	}
 }

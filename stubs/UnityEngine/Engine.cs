@@ -30,7 +30,7 @@ namespace UnityEngine
 			Input.back = nextBack;
 			Scene.Frame();
 			Time.frameCount++;
-			Time.time += Time.Step * Time.timeScale;
+			Time.time += Time.Step;
 			Time.realtimeSinceStartup += Time.Step;
 		}
 
@@ -68,7 +68,6 @@ namespace UnityEngine
 			Random.Reset();
 			Time.frameCount = 0;
 			Time.time = Time.realtimeSinceStartup = 0f;
-			Time.timeScale = 1f;
 			nextTouch = nextBack = false;
 			nextPointer = Vector3.zero;
 			Input.touch = Input.wasTouch = Input.back = Input.wasBack = false;

@@ -20,16 +20,17 @@ namespace UnityEngine
 		public static Object Load(string path, Type type)
 		{
 			string name = Path.GetFileName(path);
-			bool prefab = type == typeof(GameObject) || type == typeof(Object) && name.EndsWith("Prefab");
+			bool prefab = type == typeof(GameObject) || type == typeof(Object) && (name.EndsWith("Prefab") || path.Contains("Prefab/"));
 			string key = (prefab ? "GameObject" : type.Name) + ":" + path;
 			Object o;
 			if (loaded.TryGetValue(key, out o)) return o;
 			if (prefab)
 			{
-				if (!name.EndsWith("Prefab")) return null;
+				if (!name.EndsWith("Prefab") && !path.Contains("Prefab/")) return null;
 				GameObject go = new GameObject(name, false);
 				loaded[key] = go;	// before its scripts, which may ask for it again
-				Scene.MakePrefab(go);
+				string file = TextFile(path);
+				Scene.MakePrefab(go, file == null ? null : File.ReadAllLines(file));
 				return go;
 			}
 			if (type == typeof(TextAsset) || type == typeof(Object) && TextFile(path) != null)
@@ -53,7 +54,6 @@ namespace UnityEngine
 			return all.Cast<T>().ToArray();
 		}
 
-		public static void UnloadUnusedAssets() { }
 		internal static void Forget() { loaded.Clear(); sheets.Clear(); }
 
 		static string TextFile(string path)
@@ -65,11 +65,6 @@ namespace UnityEngine
 
 		internal static Object Blank(Type type, string name)
 		{
-			if (type == typeof(Sprite))
-			{
-				Texture2D t = new Texture2D(100, 100) { name = name };
-				return new Sprite { texture = t, rect = new Rect(0, 0, 100, 100), pivot = new Vector2(50, 50), name = name };
-			}
 			if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(100, 100) { name = name };
 			if (type == typeof(TextAsset)) return null;
 			Object o = (Object)Activator.CreateInstance(type, true);

@@ -9,11 +9,9 @@ namespace UnityEngine
 	public static class Time
 	{
 		public const float Step = 1f / 60f;
-		public static float deltaTime { get { return Step * timeScale; } }
-		public static float unscaledDeltaTime { get { return Step; } }
+		public static float deltaTime { get { return Step; } }
 		public static float time { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static float timeScale = 1f;
 		public static int frameCount { get; internal set; }
 	}
 
@@ -21,10 +19,9 @@ namespace UnityEngine
 	{
 		public static int width { get { return 792; } }
 		public static int height { get { return 1136; } }
-		public static int sleepTimeout;
 	}
 
-	public enum KeyCode { None = 0, Escape = 27, Menu = 319 }
+	public enum KeyCode { Escape = 27 }
 
 	// a touch screen seen as mouse button 0, and the back key
 	public static class Input
@@ -36,17 +33,14 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return button == 0 && touch; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && touch && !wasTouch; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !touch && wasTouch; }
-		public static bool GetKey(KeyCode key) { return key == KeyCode.Escape && back; }
-		public static bool GetKeyDown(KeyCode key) { return key == KeyCode.Escape && back && !wasBack; }
 		public static bool GetKeyUp(KeyCode key) { return key == KeyCode.Escape && !back && wasBack; }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, Android = 11 }
 
 	public static class Application
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
 		public static int targetFrameRate = 60;
 		public static string loadedLevelName { get; internal set; }
 		public static void LoadLevel(string name) { Scene.levelToLoad = name; }
@@ -123,9 +117,7 @@ namespace UnityEngine
 			File.WriteAllLines(FilePath, prefs.Select(kv => (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + Uri.EscapeDataString(kv.Key) + "\t" +
 				Uri.EscapeDataString(kv.Value is float ? ((float)kv.Value).ToString("R", System.Globalization.CultureInfo.InvariantCulture) : kv.Value.ToString())));
 		}
-		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 		public static void DeleteKey(string key) { Prefs.Remove(key); }
-		public static void DeleteAll() { Prefs.Clear(); }
 		public static void SetInt(string key, int value) { Prefs[key] = value; }
 		public static void SetFloat(string key, float value) { Prefs[key] = value; }
 		public static void SetString(string key, string value) { Prefs[key] = value; }

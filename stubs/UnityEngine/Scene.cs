@@ -138,18 +138,12 @@ namespace UnityEngine
 			c.wait = c.routine.Current;
 			c.frame = Time.frameCount;
 			if (c.wait is IEnumerator) c.wait = StartCoroutine(c.owner, (IEnumerator)c.wait);
-			if (c.wait is WaitForSeconds) c.until = Time.time + ((WaitForSeconds)c.wait).seconds;
 		}
 		static bool Ready(Coroutine c)
 		{
-			if (c.wait is WaitForSeconds) return Time.time >= c.until;
 			if (c.wait is WWW) return ((WWW)c.wait).isDone;
 			if (c.wait is Coroutine) return ((Coroutine)c.wait).done;
 			return c.frame < Time.frameCount;
-		}
-		internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
-		{
-			foreach (Coroutine c in coroutines) if (c.owner == owner && which(c)) c.done = true;
 		}
 		internal static void StopCoroutinesBelow(GameObject go)
 		{
@@ -202,21 +196,19 @@ namespace UnityEngine
 			return types.TryGetValue(name, out found) ? found : null;
 		}
 
-		// prefabs: "XPrefab" holds component X where the build has it, or the script the game's own
-		// code asks the prefab for where it is not named after the prefab
-		// its tag is the name of the script's topmost class below MonoBehaviour
-		static readonly Dictionary<string, string> scriptOf = new Dictionary<string, string> {
-			{ "Gacha", "GachaAnimationController" }, { "KaniA", "KaniBossB" }, { "KaniBossBulletASet", "BossCubeBulletSet" },
-			{ "BossKaniA2", "Boss" }, { "BossKaniB", "Boss" }, { "BossIkaA", "Boss" }, { "BossIkaB", "Boss" },
-			{ "BossTakoA", "Boss" }, { "BossTakoB", "Boss" }, { "BossUfoA", "Boss" }, { "BossUfoB", "Boss" } };
-		internal static void MakePrefab(GameObject go)
+		// prefabs: "XPrefab" holds component X where the build has it
+		// a prefab's own file under Resources names its scripts, one class a line; without one, "XPrefab" holds X where the build has it.
+		// Its tag is the name of the first script's topmost class below MonoBehaviour.
+		internal static void MakePrefab(GameObject go, string[] scripts)
 		{
-			string name = go.name.Substring(0, go.name.Length - "Prefab".Length), script;
-			Type type = FindType(scriptOf.TryGetValue(name, out script) ? script : name);
-			if (type == null) return;
-			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-				if (t.BaseType == typeof(MonoBehaviour)) go.tag = t.Name;
-			go.AddComponent(type);
+			if (scripts == null) scripts = new[] { go.name.Substring(0, go.name.Length - "Prefab".Length) };
+			foreach (Type type in scripts.Where(l => l.Trim() != "").Select(l => FindType(l.Trim())).Where(t => t != null))
+			{
+				if (go.tag == "Untagged")
+					for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+						if (t.BaseType == typeof(MonoBehaviour)) go.tag = t.Name;
+				go.AddComponent(type);
+			}
 		}
 		internal static void FillPrefabFields(Component c)
 		{

@@ -20,7 +20,6 @@ namespace UnityEngine
 
 		public string url { get; private set; }
 		public bool isDone { get; private set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get; private set; }
 		public byte[] bytes { get; private set; }
 		public string text { get { return bytes == null ? "" : Encoding.UTF8.GetString(bytes); } }
@@ -131,14 +130,11 @@ namespace UnityEngine
 			}
 		}
 
-		public bool Contains(string name) { return entries.ContainsKey(name); }
-		public Object Load(string name) { return Load(name, typeof(TextAsset)); }
 		public Object Load(string name, Type type)
 		{
 			if (type == typeof(TextAsset) || type == typeof(Object))
 				return entries.ContainsKey(name) ? new TextAsset { name = name, bytes = entries[name] } : null;
 			return Resources.Blank(type, name);
 		}
-		public void Unload(bool unloadAllLoadedObjects) { entries.Clear(); destroyed = true; }
 	}
 }

@@ -1,42 +1,73 @@
-using System;
-using System.Diagnostics;
-using System.IO;
+extern alias server;
 using System.Linq;
+using server::GameServer;
 using Xunit;
 
 public class RoundJobsTests
 {
-	static string Raw(GameRun run, string[] commands)
+	// from the map: the focused round's instruction, set up, start, past the area story and the slingshot hint
+	static readonly string[] ToRound = { "frames 200", "press focus_icon", "frames 200", "press window_message", "frames 60", "press window_message", "frames 60",
+		"press btn_setup", "frames 120", "press btn_start_off", "frames 200", "press btn_skip", "frames 300",
+		"frames 60", "press window_message", "frames 60", "press window_message", "frames 60" };
+
+	// pull the slingshot back from the paddle and let go
+	static readonly string[] Shoot = { "drag 396 900 396 960", "frames 60", "drag 396 900 396 960" };
+
+	// a returning player who has cleared the rounds before this one, started at it
+	static User Player(GameRun run, int round)
 	{
-		int port = (int)typeof(GameRun).GetField("port", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(run);
-		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"");
-		start.RedirectStandardInput = start.RedirectStandardOutput = true;
-		start.UseShellExecute = false;
-		start.Environment["GAME_SERVER_URL"] = "http://127.0.0.1:" + port;
-		start.Environment["UNITY_DATA_PATH"] = run.DataPath;
-		start.Environment["LINE_LOGIN_TYPE"] = run.LoginType;
-		using (Process player = Process.Start(start))
+		run.Returning();
+		User user = run.Server.Game.Users.Values.Single(u => u.Session != null);
+		user.Rec["RoundCleared"] = string.Join(",", Enumerable.Range(0, 1000).Select(i => i < round ? "1" : "0"));
+		return user;
+	}
+
+	static string[] Cmds(params string[][] parts)
+	{
+		return GameRun.ToMap.Concat(ToRound).Concat(parts.SelectMany(p => p)).ToArray();
+	}
+
+	static long At(User user, string key, int index)
+	{
+		return long.Parse(((string)user.Rec[key]).Split(',')[index]);
+	}
+
+	[Fact]
+	public void PauseTurnsBgmOffAndRetriesTheRound()
+	{
+		using (GameRun run = new GameRun())
 		{
-			player.StandardInput.Write(string.Join("\n", commands) + "\nquit\n");
-			player.StandardInput.Close();
-			string output = player.StandardOutput.ReadToEnd();
-			player.WaitForExit();
-			return output;
+			Player(run, 6);
+			string seen = run.Play(Cmds(new[] { "press ig_pause", "frames 60", "screen", "press toggle_on_bg", "frames 30", "screen",
+				"press btn_close", "frames 60", "screen", "press ig_pause", "frames 60", "press btn_retry", "frames 300", "screen" }));
+			string[] screens = seen.Split("scene ").Skip(1).ToArray();
+			Assert.StartsWith("SceneGame", screens[0]);
+			Assert.Contains("btn_map btn_retry", screens[0]);
+			Assert.DoesNotContain("toggle_off_bg", screens[0]);
+			Assert.Contains("toggle_off_bg", screens[1]);
+			Assert.DoesNotContain("btn_retry", screens[2]);
+			Assert.Contains("ig_pause", screens[2]);
+			Assert.StartsWith("SceneMap", screens[3]);
+			Assert.Contains("btn_start_off", screens[3]);
 		}
 	}
 
 	[Fact]
-	public void Scratch()
+	public void BossIsDefeatedAndTheClearIsSaved()
 	{
 		using (GameRun run = new GameRun())
 		{
-			run.Returning();
-			foreach (var u in run.Server.Game.Users.Values.Where(u => u.Session != null))
-				u.Rec["RoundCleared"] = string.Join(",", Enumerable.Range(0, 1000).Select(i => i < 12 ? "1" : "0"));
-			string[] cmds = File.ReadAllLines("/tmp/rj/cmds.txt");
-			File.WriteAllText("/tmp/rj/raw.txt", Raw(run, GameRun.ToMap.Concat(cmds).ToArray()));
-			File.WriteAllText("/tmp/rj/out.txt", (string)typeof(GameRun).GetMethod("Decode", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { File.ReadAllText("/tmp/rj/raw.txt") }));
-			File.WriteAllText("/tmp/rj/state.txt", System.Text.Json.JsonSerializer.Serialize(run.Server.Game.Users.Values.Select(u => u.Rec)));
+			User user = Player(run, 6);
+			long medals = user.MedalFree;
+			string seen = run.Play(Cmds(Shoot, new[] { "frames 600" }, Shoot, new[] { "frames 2400", "screen", "press btn_next", "frames 400", "screen" }));
+			string[] screens = seen.Split("scene ").Skip(1).ToArray();
+			Assert.Contains("stageclear_title", screens[0]);
+			Assert.Contains("icon_star_a", screens[0]);
+			Assert.StartsWith("SceneMap", screens[1]);
+			Assert.Equal(1, At(user, "RoundCleared", 6));
+			Assert.True(At(user, "RoundGetStar", 6) > 0);
+			Assert.True(At(user, "RoundHighScore", 6) > 0);
+			Assert.True(user.MedalFree > medals);
 		}
 	}
 }

@@ -1,42 +1,253 @@
 extern alias server;
-using System.IO;
 using System.Linq;
 using server::GameServer;
 using Xunit;
 
 public class SocialJobsTests
 {
-	static User Player(GameRun run) { return run.Server.Game.Users.Values.Single(u => u.Session != null); }
+	// a returning player's start up to the first dialog after the download
+	static readonly string[] ToNotice = { "frames 600", "tap 396 568", "frames 1200" };
 
-	static string[] Map(params string[] more) { return GameRun.ToMap.Concat(more).ToArray(); }
-
-	static string Raw(GameRun run, string[] commands)
+	static User Player(GameRun run)
 	{
-		int port = (int)typeof(GameRun).GetField("port", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(run);
-		System.Diagnostics.ProcessStartInfo start = new System.Diagnostics.ProcessStartInfo("dotnet", "\"" + Path.Combine(System.AppContext.BaseDirectory, "Player.dll") + "\"");
-		start.RedirectStandardInput = start.RedirectStandardOutput = true;
-		start.UseShellExecute = false;
-		start.Environment["GAME_SERVER_URL"] = "http://127.0.0.1:" + port;
-		start.Environment["UNITY_DATA_PATH"] = run.DataPath;
-		start.Environment["LINE_LOGIN_TYPE"] = run.LoginType;
-		using (var player = System.Diagnostics.Process.Start(start))
+		return run.Server.Game.Users.Values.Single(u => u.Session != null);
+	}
+
+	static string[] Map(params string[] more)
+	{
+		return GameRun.ToMap.Concat(more).ToArray();
+	}
+
+	static string MailsOf(GameRun run, int sendKind)
+	{
+		return string.Join(" ", run.Server.Game.Mails.Where(m => m.SendKind == sendKind).Select(m => m.From + ">" + m.To + ":" + m.GetKind + "=" + m.Count + (m.Open ? " open" : "")));
+	}
+
+	[Fact]
+	public void GuestLogsInAfterTheLogoAndPrologue()
+	{
+		using (GameRun run = new GameRun("guest"))
 		{
-			player.StandardInput.Write(string.Join("\n", commands) + "\nquit\n");
-			player.StandardInput.Close();
-			string output = player.StandardOutput.ReadToEnd();
-			player.WaitForExit();
-			return output;
+			string seen = run.Play("frames 600", "screen", "tap 396 568", "frames 1200", "screen");
+			Assert.Contains("やつらは突如飛来した", seen);
+			Assert.Contains("ようこそ！", GameRun.Last(seen));
+			User player = Player(run);
+			Assert.DoesNotContain(run.Server.Game.Data.Friends, f => (string)f["mid"] == player.Mid);
+			Assert.Equal(3, run.Server.Game.Mails.Count(m => m.To == player.Id));
 		}
 	}
 
 	[Fact]
-	public void Scratch()
+	public void ServerDataReachesTheMapAndFriendLists()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.Returning();
+			User player = Player(run);
+			player.CrystalFree = 1234;
+			player.MedalFree = 56789;
+			player.Rec["Level"] = 7L;
+			player.Rec["EnergyPoint"] = 321L;
+			player.Invited.Add("u7c6f3e2ad48b4a91c0d1e2f3a4b5c693");
+			string seen = run.Play(Map("screen", "press btn_mpfriend", "frames 120", "screen", "press btn_invite_off", "frames 120", "screen"));
+			string[] screens = seen.Split("scene ").Skip(1).ToArray();
+			Assert.Contains("guifigure_9 guifigure_8 guifigure_7 guifigure_10 guifigure_6 guifigure_5 guifigure_4 guifigure_3 guifigure_2 guifigure_10 guifigure_1", screens[0]);
+			Assert.Contains("number_lv_1 number_lv_2 number_lv_3 number_lv_7", screens[0]);
+			Assert.Contains("text 262 さくら\ntext 402 たろう", screens[1]);
+			Assert.Contains("1/20", screens[2]);
+			Assert.Contains("text 410 けんじ", screens[2]);
+			Assert.DoesNotContain("はなこ", screens[2]);
+		}
+	}
+
+	[Fact]
+	public void AssetDownloadShowsCharacterPages()
+	{
+		using (GameRun run = new GameRun())
+		{
+			string seen = run.Play("frames 600", "tap 396 568", "frames 200", "screen", "press btn_ar_left", "frames 30", "screen", "frames 1000", "screen");
+			string[] screens = seen.Split("scene ").Skip(1).ToArray();
+			Assert.Contains("キャラクター25", screens[0]);
+			Assert.Contains("dl_txt", screens[0]);
+			Assert.Contains("キャラクター28", screens[1]);
+			Assert.Contains("ようこそ！", screens[2]);
+		}
+	}
+
+	[Fact]
+	public void LoginBonusOnANewDay()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.Returning();
+			Player(run).Rec["LoginDate"] = (long)Player(run).Rec["LoginDate"] - 86400;
+			string seen = run.Play(ToNotice.Concat(new[] { "screen", "press btn_close", "frames 120", "screen" }).ToArray());
+			Assert.Contains("ログインボーナス2日め！", seen);
+			Assert.Contains("×200", seen);
+			Assert.Contains("banner0.png", GameRun.Last(seen));
+			Assert.Equal(2L, Player(run).Rec["LoginDayCount"]);
+			Assert.Equal("0>3:2=100 0>3:2=200", MailsOf(run, 105));
+		}
+	}
+
+	[Fact]
+	public void EventNoticesOpenTheShopAndNotTodayIsKept()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.Returning();
+			string seen = run.Play(ToNotice.Concat(new[] { "screen", "press btn_close", "frames 120", "screen", "press btn_shop", "frames 200", "screen",
+				"press btn_close", "frames 200", "press btn_eventconf_off", "frames 10", "screen", "press btn_close", "frames 300", "screen" }).ToArray());
+			string[] screens = seen.Split("scene ").Skip(1).ToArray();
+			Assert.Contains("banner0.png", screens[0]);
+			Assert.Contains("banner1.png", screens[1]);
+			Assert.Contains("クリスタルをメダルと交換できます。", screens[2]);
+			Assert.Contains("btn_eventconf_on", screens[3]);
+			Assert.StartsWith("SceneTitle", screens[4]);
+			Assert.StartsWith("scene SceneTitle", GameRun.Last(run.Play(ToNotice.Concat(new[] { "screen" }).ToArray())));
+		}
+	}
+
+	[Fact]
+	public void LastRankingPeriodShowsResultRewardsAndGrade()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.Returning();
+			User player = Player(run);
+			Request score = new Request { Path = "/ranking/setdata", MemberNo = "" + player.Id, Session = player.Session };
+			score.Query["RankingScore"] = "9000";
+			score.Query["UserName"] = "プレ******";
+			run.Server.Game.Handle(score, out _);
+			run.Server.Game.EndRankingPeriod();
+			string seen = run.Play(ToNotice.Concat(new[] { "press btn_close", "frames 120", "press btn_close", "frames 200", "screen",
+				"press btn_close", "frames 200", "screen", "press btn_close", "frames 200", "screen", "press btn_close", "frames 200", "screen",
+				"press btn_close", "frames 200", "screen", "press btn_close", "frames 200", "screen", "press btn_close", "frames 200", "screen" }).ToArray());
+			string[] screens = seen.Split("scene ").Skip(1).ToArray();
+			Assert.Contains("text 331 プレイヤー\ntext 471 たろう\ntext 611 さくら", screens[0]);
+			Assert.Contains("友だちランキング1位", screens[1]);
+			Assert.Contains("×3", screens[1]);
+			Assert.Contains("×500", screens[2]);
+			Assert.Contains("全国ランキング1位", screens[3]);
+			Assert.Contains("×3000", screens[4]);
+			Assert.Contains("今週のランキンググレードです。", screens[5]);
+			Assert.StartsWith("SceneTitle", screens[6]);
+			Assert.Equal("0>3:1,2=10,3000", MailsOf(run, 107));
+			Assert.Equal("0>3:1,2=3,500", MailsOf(run, 108));
+		}
+	}
+
+	[Fact]
+	public void AskFriendsForEpWhenOutOfEnergy()
 	{
 		using (GameRun run = new GameRun())
 		{
 			run.Returning();
 			Player(run).Rec["Energy"] = 0L;
-			File.WriteAllText("/tmp/social/ep.txt", Raw(run, Map("tap 396 741", "frames 90", "screen", "press btn_start", "frames 90", "screen")));
+			Player(run).Rec["TutorialPlayed"] = string.Join(",", Enumerable.Repeat("1", 64));
+			string seen = run.Play(Map("tap 396 741", "frames 90", "press btn_setup", "frames 90", "press btn_start_off", "frames 90", "screen",
+				"press btn_supportrequest", "frames 120", "screen", "tap 600 325", "frames 90", "screen", "press btn_request", "frames 90", "screen"));
+			string[] screens = seen.Split("scene ").Skip(1).ToArray();
+			Assert.Contains("btn_supportrequest", screens[0]);
+			Assert.Contains("title_epsupportrequest", screens[1]);
+			Assert.Contains("友だちにEP支援を依頼しますか？", screens[2]);
+			Assert.Contains("sprites btn_OK window002", screens[3]);
+			Assert.Equal("2>3:0=0 3>1:0=0", MailsOf(run, 10));
+		}
+	}
+
+	[Fact]
+	public void SendEpFromMailAndFriendList()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.Returning();
+			string seen = run.Play(Map("press btn_mpmassage", "frames 120", "tap 600 465", "frames 60", "press btn_support", "frames 90", "screen", "press btn_OK", "frames 90",
+				"press btn_close", "frames 120", "press btn_mpfriend", "frames 120", "tap 600 325", "frames 60", "screen", "press btn_support", "frames 90", "screen"));
+			string[] screens = seen.Split("scene ").Skip(1).ToArray();
+			Assert.Contains("EPをプレゼントしました！", screens[0]);
+			Assert.Contains("友だちにEPを支援します。", screens[1]);
+			Assert.Contains("EPをプレゼントしました！", screens[2]);
+			Assert.Contains("epsend_off_icon list_base epsend_off_icon list_base", screens[2]);
+			Assert.Equal("3>2:3=10", MailsOf(run, 2));
+			Assert.Equal("1>3:3=10 3>1:3=10", MailsOf(run, 1));
+		}
+	}
+
+	[Fact]
+	public void MailReceivedOneByOneAndAllButNotWhenExpired()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.Returning();
+			User player = Player(run);
+			server::GameServer.Mail expired = run.Server.Game.Mails.Single(m => m.To == player.Id && m.SendKind == 1);
+			expired.Regist -= 31 * 86400;
+			long medal = player.MedalFree, ep = (long)player.Rec["EnergyPoint"];
+			string seen = run.Play(Map("press btn_mpmassage", "frames 120", "tap 600 325", "frames 60", "screen", "press btn_OK", "frames 90", "screen", "press btn_OK", "frames 90",
+				"tap 600 605", "frames 90", "screen", "press btn_OK", "frames 90", "press btn_get_all", "frames 90", "screen", "press btn_OK", "frames 120", "screen"));
+			string[] screens = seen.Split("scene ").Skip(1).ToArray();
+			Assert.Contains("×100", screens[0]);
+			Assert.Contains("レゼントを受け取", screens[1]);
+			Assert.Contains("ました。", screens[1]);
+			Assert.Contains("このメッセージは受けとれません。", screens[2]);
+			Assert.Contains("ゼントを全て受け", screens[3]);
+			Assert.Contains("受け取れませんでした。", screens[4]);
+			Assert.Equal(medal + 100, player.MedalFree);
+			Assert.Equal(ep, (long)player.Rec["EnergyPoint"]);
+			Assert.False(expired.Open);
+		}
+	}
+
+	[Fact]
+	public void InviteLineFriendAndGetTheReward()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.Returning();
+			string seen = run.Play(Map("press btn_mpfriend", "frames 120", "press btn_invite_off", "frames 120", "screen", "tap 600 325", "frames 60", "screen",
+				"press btn_invote", "frames 60", "screen", "press btn_OK", "frames 60", "screen"));
+			string[] screens = seen.Split("scene ").Skip(1).ToArray();
+			Assert.Contains("text 410 はなこ", screens[0]);
+			Assert.Contains("text 550 けんじ", screens[0]);
+			Assert.Contains("友だちを招待しますか？", screens[1]);
+			Assert.Contains("メッセージを送信しました。", screens[2]);
+			Assert.Contains("友だち招待1人達成！", screens[3]);
+			Assert.Equal(new[] { "u7c6f3e2ad48b4a91c0d1e2f3a4b5c693" }, Player(run).Invited);
+			Assert.Equal("0>3:2,3=100,10", MailsOf(run, 101));
+			Assert.Equal("0>3:2=100", MailsOf(run, 102));
+		}
+	}
+
+	[Fact]
+	public void InviteRefusedByTheServerGivesNoReward()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.Returning();
+			User player = Player(run);
+			Request login = new Request { Path = "/user/login", MemberMid = "u7c6f3e2ad48b4a91c0d1e2f3a4b5c693" };
+			run.Server.Game.Handle(login, out _);
+			string seen = run.Play(Map("press btn_mpfriend", "frames 120", "press btn_invite_off", "frames 120", "tap 600 325", "frames 60", "press btn_invote", "frames 60", "screen"));
+			Assert.Contains("招待できるのは50人までです。", GameRun.Last(seen));
+			Assert.Empty(player.Invited);
+			Assert.Equal(string.Empty, MailsOf(run, 101));
+		}
+	}
+
+	[Fact]
+	public void GuestTurnsIntoLineAccountAndSeesFriends()
+	{
+		using (GameRun run = new GameRun("guest"))
+		{
+			run.Returning();
+			User player = Player(run);
+			string seen = run.Play(Map("press btn_mpfriend", "frames 90", "screen", "press btn_OK", "frames 1200", "press btn_close", "frames 120", "press btn_close", "frames 300",
+				"tap 396 568", "frames 300", "press btn_mpfriend", "frames 120", "screen"));
+			Assert.Contains("LINEログインすると", seen);
+			Assert.Contains("text 262 さくら\ntext 402 たろう", GameRun.Last(seen));
+			Assert.Same(player, Player(run));
+			Assert.Equal(3, run.Server.Game.Users.Count);
 		}
 	}
 }

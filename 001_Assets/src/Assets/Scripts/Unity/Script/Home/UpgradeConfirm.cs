@@ -26,7 +26,7 @@ public class UpgradeConfirm : UserInterface {
 		AddPartsGroup(windowMain,@"icon_S");
 		MovePosition(@"icon_S",new Vector2(0.2f,0.0f));
 		ChangePartsSprite(@"icon_S",0,@"TextureParts/icon_S",0);
-		windowMessage=AddFontLetterSet(windowMain,@"\u00076"+upgrade.Name+"\u00077を\nアップグレードしますか？",new Vector2(0.0f,0.65f),new Vector2(1.1f,1.1f),new Color(1.0f,1.0f,1.0f,1.0f),new Vector2(0.0f,0.0f),0.44f,true,true,UserInterfaceSortingOrderParts);
+		windowMessage=AddFontLetterSet(windowMain,"\u00076"+upgrade.Name+"\u00077を\nアップグレードしますか？",new Vector2(0.0f,0.65f),new Vector2(1.1f,1.1f),new Color(1.0f,1.0f,1.0f,1.0f),new Vector2(0.0f,0.0f),0.44f,true,true,UserInterfaceSortingOrderParts);
 		upgradePriceMessage=AddFontLetterSet(windowMain,string.Format(@"{0:#,0}",ToBuyPrice),GetPosition(@"num")+new Vector2(0.0f,0.0f),new Vector2(1.1f,1.1f),new Color(1.0f,1.0f,1.0f,1.0f),new Vector2(0.0f,0.0f),0.44f,true,true,UserInterfaceSortingOrderParts);
 		buttonClose=MakePartsGroup(@"close_btn",@"close_btn");
 		buttonOk=MakePartsGroup(@"btn_OK",@"btn_OK");

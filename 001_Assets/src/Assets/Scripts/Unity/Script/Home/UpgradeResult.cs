@@ -20,7 +20,7 @@ public class UpgradeResult : UserInterface {
 		AddPartsGroup(windowMain,@"item_num_bg");
 		AddPartsGroup(windowMain,@"upgrade_img");
 		ConfigUpgrade upgrade=CommonController.UpgradeDefine[UpgradeConfirm.ToBuyType];
-		windowMessage=AddFontLetterSet(windowMain,@"\u00076"+upgrade.Name+"\u00077ＵＰ!!",GetPosition(@"K3_txt")+new Vector2(0.0f,0.0f),new Vector2(1.0f,1.0f),new Color(1.0f,1.0f,1.0f,1.0f),new Vector2(0.0f,0.0f),0.44f,true,true,UserInterfaceSortingOrderParts);
+		windowMessage=AddFontLetterSet(windowMain,"\u00076"+upgrade.Name+"\u00077ＵＰ!!",GetPosition(@"K3_txt")+new Vector2(0.0f,0.0f),new Vector2(1.0f,1.0f),new Color(1.0f,1.0f,1.0f,1.0f),new Vector2(0.0f,0.0f),0.44f,true,true,UserInterfaceSortingOrderParts);
 		levelMessage=AddFontLetterSet(windowMain,Upgrade.GetLevelString(UpgradeConfirm.ToBuyType),GetPosition(@"item_num_bg")+new Vector2(0.0f,0.0f),new Vector2(1.0f,1.0f),new Color(0.5f,1.0f,1.0f,1.0f),new Vector2(0.0f,0.0f),0.44f,true,true,UserInterfaceSortingOrderParts);
 		buttonOk=MakePartsGroup(@"btn_OK",@"btn_OK");
 
