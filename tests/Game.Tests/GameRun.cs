@@ -84,13 +84,36 @@ public class GameRun : IDisposable
 	// the commands that take a returning player from the start past the two event notices and the title to the map
 	public static readonly string[] ToMap = { "frames 600", "tap 396 568", "frames 1200", "press btn_close", "frames 120", "press btn_close", "frames 300", "tap 396 568", "frames 300" };
 
+	// from the map: the focused round's instruction, set up, start, past the area story and the slingshot hint
+	public static readonly string[] ToRound = { "frames 200", "press focus_icon", "frames 200", "press window_message", "frames 60", "press window_message", "frames 60",
+		"press btn_setup", "frames 120", "press btn_start_off", "frames 200", "press btn_skip", "frames 300",
+		"frames 60", "press window_message", "frames 60", "press window_message", "frames 60" };
+
+	// pull the slingshot back from the paddle and let go
+	public static readonly string[] Shoot = { "drag 396 900 396 960", "frames 60", "drag 396 900 396 960" };
+
 	// makes this device a player who has done the tutorials: the first start creates the account,
 	// then the server's record is moved on as the tutorial round would
-	public void Returning()
+	public User Returning()
 	{
 		Play(Start);
-		foreach (User user in Server.Game.Users.Values.Where(u => u.Session != null))
-			user.Rec["TutorialLevel"] = 3L;
+		User player = Server.Game.Users.Values.Single(u => u.Session != null);
+		player.Rec["TutorialLevel"] = 3L;
+		return player;
+	}
+
+	// a returning player who has cleared the rounds before this one
+	public User ReturningAt(int round)
+	{
+		User player = Returning();
+		player.Rec["RoundCleared"] = string.Join(",", Enumerable.Range(0, 1000).Select(i => i < round ? "1" : "0"));
+		return player;
+	}
+
+	// the commands from the start to the round after the cleared ones, then the given ones
+	public static object[] ToPlay(params object[][] parts)
+	{
+		return ToMap.Concat(ToRound).Concat(parts.SelectMany(p => p)).ToArray();
 	}
 
 	// the last screen of a transcript

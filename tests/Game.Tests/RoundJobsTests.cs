@@ -5,28 +5,6 @@ using Xunit;
 
 public class RoundJobsTests
 {
-	// from the map: the focused round's instruction, set up, start, past the area story and the slingshot hint
-	static readonly string[] ToRound = { "frames 200", "press focus_icon", "frames 200", "press window_message", "frames 60", "press window_message", "frames 60",
-		"press btn_setup", "frames 120", "press btn_start_off", "frames 200", "press btn_skip", "frames 300",
-		"frames 60", "press window_message", "frames 60", "press window_message", "frames 60" };
-
-	// pull the slingshot back from the paddle and let go
-	static readonly string[] Shoot = { "drag 396 900 396 960", "frames 60", "drag 396 900 396 960" };
-
-	// a returning player who has cleared the rounds before this one, started at it
-	static User Player(GameRun run, int round)
-	{
-		run.Returning();
-		User user = run.Server.Game.Users.Values.Single(u => u.Session != null);
-		user.Rec["RoundCleared"] = string.Join(",", Enumerable.Range(0, 1000).Select(i => i < round ? "1" : "0"));
-		return user;
-	}
-
-	static string[] Cmds(params string[][] parts)
-	{
-		return GameRun.ToMap.Concat(ToRound).Concat(parts.SelectMany(p => p)).ToArray();
-	}
-
 	static long At(User user, string key, int index)
 	{
 		return long.Parse(((string)user.Rec[key]).Split(',')[index]);
@@ -37,8 +15,8 @@ public class RoundJobsTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			Player(run, 6);
-			string seen = run.Play(Cmds(new[] { "press ig_pause", "frames 60", "screen", "press toggle_on_bg", "frames 30", "screen",
+			run.ReturningAt(6);
+			string seen = run.Play(GameRun.ToPlay(new[] { "press ig_pause", "frames 60", "screen", "press toggle_on_bg", "frames 30", "screen",
 				"press btn_close", "frames 60", "screen", "press ig_pause", "frames 60", "press btn_retry", "frames 300", "screen" }));
 			string[] screens = seen.Split("scene ").Skip(1).ToArray();
 			Assert.StartsWith("SceneGame", screens[0]);
@@ -57,9 +35,9 @@ public class RoundJobsTests
 	{
 		using (GameRun run = new GameRun())
 		{
-			User user = Player(run, 6);
+			User user = run.ReturningAt(6);
 			long medals = user.MedalFree;
-			string seen = run.Play(Cmds(Shoot, new[] { "frames 600" }, Shoot, new[] { "frames 2400", "screen", "press btn_next", "frames 400", "screen" }));
+			string seen = run.Play(GameRun.ToPlay(GameRun.Shoot, new[] { "frames 600" }, GameRun.Shoot, new[] { "frames 2400", "screen", "press btn_next", "frames 400", "screen" }));
 			string[] screens = seen.Split("scene ").Skip(1).ToArray();
 			Assert.Contains("stageclear_title", screens[0]);
 			Assert.Contains("icon_star_a", screens[0]);
