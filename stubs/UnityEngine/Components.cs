@@ -71,10 +71,7 @@ namespace UnityEngine
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 	}
 
-
-	public sealed class AudioClip : Object
-	{
-	}
+	public sealed class AudioClip : Object { }
 
 	// sound is not played: a clip "plays" for no time
 	public sealed class AudioSource : Behaviour

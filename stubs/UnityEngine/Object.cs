@@ -173,7 +173,6 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) { return Scene.StartCoroutine(this, routine); }
 	}
 
-
 	public class Transform : Component, IEnumerable
 	{
 		internal Transform parentT;
@@ -245,6 +244,4 @@ namespace UnityEngine
 		public Transform FindChild(string name) { return Find(name); }
 		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
 	}
-
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 }

@@ -196,12 +196,11 @@ namespace UnityEngine
 			return types.TryGetValue(name, out found) ? found : null;
 		}
 
-		// prefabs: "XPrefab" holds component X where the build has it
-		// a prefab's own file under Resources names its scripts, one class a line; without one, "XPrefab" holds X where the build has it.
+		// prefabs: a prefab's own file under Resources names its scripts, one class a line; without one, "XPrefab" holds X where the build has it.
 		// Its tag is the name of the first script's topmost class below MonoBehaviour.
 		internal static void MakePrefab(GameObject go, string[] scripts)
 		{
-			if (scripts == null) scripts = new[] { go.name.Substring(0, go.name.Length - "Prefab".Length) };
+			if (scripts == null) scripts = new[] { go.name.EndsWith("Prefab") ? go.name.Substring(0, go.name.Length - "Prefab".Length) : go.name };
 			foreach (Type type in scripts.Where(l => l.Trim() != "").Select(l => FindType(l.Trim())).Where(t => t != null))
 			{
 				if (go.tag == "Untagged")
@@ -232,7 +231,7 @@ namespace UnityEngine
 			foreach (Transform t in go.transform.children.ToArray()) Collect(t.gameObject, includeInactive, list);
 		}
 
-		// Instantiate: the hierarchy, engine components' state and the scripts' public and [SerializeField] fields
+		// Instantiate: the hierarchy, engine components' state and the scripts' public fields
 		internal static Object Clone(Object original, Action<Transform> place)
 		{
 			GameObject src = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
@@ -278,7 +277,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute))) continue;
-					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField)) && t.Assembly != typeof(Object).Assembly) continue;
+					if (!f.IsPublic && t.Namespace != "UnityEngine") continue;
 					object v = f.GetValue(src);
 					Type ft = f.FieldType;
 					if (v is Object) f.SetValue(dst, map.ContainsKey((Object)v) ? map[(Object)v] : v);

@@ -23,6 +23,19 @@ public class SocialJobsTests
 		return string.Join(" ", run.Server.Game.Mails.Where(m => m.SendKind == sendKind).Select(m => m.From + ">" + m.To + ":" + m.GetKind + "=" + m.Count + (m.Open ? " open" : "")));
 	}
 
+	static void SetHighScore(User user, int round, long score)
+	{
+		long[] high = ((string)user.Rec["RoundHighScore"]).Split(',').Select(long.Parse).ToArray();
+		high[round] = score;
+		user.Rec["RoundHighScore"] = string.Join(",", high);
+	}
+
+	// round 6 played from the map to its clear, then the given commands
+	static object[] ClearRound6(params string[] more)
+	{
+		return GameRun.ToPlay(GameRun.Shoot, new[] { "frames 600" }, GameRun.Shoot, new[] { "frames 2000" }, more);
+	}
+
 	[Fact]
 	public void GuestLogsInAfterTheLogoAndPrologue()
 	{
@@ -248,6 +261,52 @@ public class SocialJobsTests
 			Assert.Contains("text 262 さくら\ntext 402 たろう", GameRun.Last(seen));
 			Assert.Same(player, Player(run));
 			Assert.Equal(3, run.Server.Game.Users.Count);
+		}
+	}
+
+	[Fact]
+	public void LevelUpHighScoreAndCheckPointArePostedToTheTimeline()
+	{
+		using (GameRun run = new GameRun())
+		{
+			User player = run.ReturningAt(6);
+			player.Rec["Exp"] = 99L;
+			SetHighScore(player, 6, 1);
+			run.Server.Game.Data.ConfigXml = run.Server.Game.Data.ConfigXml.Replace("playerexp=\"60\" paddleexp=\"38\" crystal=\"0\"", "playerexp=\"60\" paddleexp=\"38\" crystal=\"3\"");
+			run.Server.Game.Data.RoundCrystal[6] = 3;
+			string[] post = { "press btn_infobg", "frames 90", "press btn_OK", "frames 120", "screen", "press btn_OK", "frames 120" };
+			string seen = run.Play(ClearRound6(new[] { "screen" }.Concat(post).Concat(new[] { "frames 400", "press btn_next", "frames 200", "screen" }).Concat(post)
+				.Concat(new[] { "frames 200", "screen" }).Concat(post).Concat(new[] { "frames 200", "screen" }).ToArray()));
+			string[] screens = seen.Split("scene ").Skip(1).ToArray();
+			Assert.Contains("レベル2になりました！", screens[0]);
+			Assert.Contains("text 271 タイムラインへの投稿が完了しました。\ntext 331 を100枚お送りします。", screens[1]);
+			Assert.Contains("ハイスコアを更新！", screens[2]);
+			Assert.Contains("タイムラインへの投稿が完了しました。", screens[3]);
+			Assert.Contains("カンバンを通過しました！", screens[4]);
+			Assert.Contains("タイムラインへの投稿が完了しました。", screens[5]);
+			Assert.StartsWith("SceneMap", screens[6]);
+			Assert.Equal(3, player.TimeLinePosts);
+			Assert.Equal("0>3:2=100 0>3:2=100 0>3:2=100", MailsOf(run, 104));
+			Assert.Equal("0>3:1=3", MailsOf(run, 109));
+		}
+	}
+
+	[Fact]
+	public void OvertakenFriendIsToldAndTheRewardSent()
+	{
+		using (GameRun run = new GameRun())
+		{
+			User player = run.ReturningAt(6);
+			SetHighScore(run.Server.Game.Users[1], 6, 5);
+			string seen = run.Play(ClearRound6("frames 400", "press btn_next", "frames 200", "screen",
+				"press btn_infomedal", "frames 90", "screen", "press btn_OK", "frames 120", "screen", "press btn_OK", "frames 300", "screen"));
+			string[] screens = seen.Split("scene ").Skip(1).ToArray();
+			Assert.Contains("順位がアップしました！", screens[0]);
+			Assert.Contains("text 331 プレイヤー\ntext 471 さくら", screens[0]);
+			Assert.Contains("この結果を友だちに知らせますか？", screens[1]);
+			Assert.Contains("sprites btn_OK window01a", screens[2]);
+			Assert.StartsWith("SceneMap", screens[3]);
+			Assert.Equal("0>3:2=50", MailsOf(run, 106));
 		}
 	}
 }
