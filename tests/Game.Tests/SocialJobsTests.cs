@@ -272,7 +272,7 @@ public class SocialJobsTests
 			User player = run.ReturningAt(6);
 			player.Rec["Exp"] = 99L;
 			SetHighScore(player, 6, 1);
-			run.Server.Game.Data.ConfigXml = run.Server.Game.Data.ConfigXml.Replace("playerexp=\"60\" paddleexp=\"38\" crystal=\"0\"", "playerexp=\"60\" paddleexp=\"38\" crystal=\"3\"");
+			run.Server.Game.Data.ConfigXml = run.Server.Game.Data.ConfigXml.Replace("paddleexp=\"38\" crystal=\"0\"", "paddleexp=\"38\" crystal=\"3\"");
 			run.Server.Game.Data.RoundCrystal[6] = 3;
 			string[] post = { "press btn_infobg", "frames 90", "press btn_OK", "frames 120", "screen", "press btn_OK", "frames 120" };
 			string seen = run.Play(ClearRound6(new[] { "screen" }.Concat(post).Concat(new[] { "frames 400", "press btn_next", "frames 200", "screen" }).Concat(post)
