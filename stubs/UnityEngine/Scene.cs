@@ -221,7 +221,12 @@ namespace UnityEngine
 		internal static Component OnDemand(GameObject go, Type type)
 		{
 			Type t = type == typeof(Renderer) ? typeof(SpriteRenderer) : type;
-			return onDemand.Contains(t) && !go.destroyed ? go.AddComponent(t) : null;
+			if (!onDemand.Contains(t) || go.destroyed) return null;
+			Component c = go.AddComponent(t);
+			// a prefab's sprite is its art: blank, named after the prefab
+			if (c is SpriteRenderer && go.name.EndsWith("Prefab(Clone)"))
+				((SpriteRenderer)c).sprite = new Sprite { name = go.name.Substring(0, go.name.Length - "(Clone)".Length) };
+			return c;
 		}
 
 		internal static void Collect<T>(GameObject go, bool includeInactive, List<T> list) where T : Component

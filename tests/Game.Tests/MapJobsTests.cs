@@ -43,7 +43,7 @@ public class MapJobsTests
 			List<string> screens = Screens(run.Play(Then(GameRun.ToMap.Take(7).ToArray(), "screen", "frames 60", "screen", "tap 396 568", "frames 300", "screen")));
 			Assert.StartsWith("SceneTitle", screens[0]);
 			Assert.StartsWith("SceneTitle", screens[1]);
-			Assert.Contains("sprites title", screens[1]);
+			Assert.Contains("title", screens[1].Split(' ', '\n'));
 			Assert.StartsWith("SceneMap", screens[2]);
 			Assert.Contains("stageicon_0", screens[2]);
 		}

@@ -41,7 +41,8 @@ public class SocialJobsTests
 	{
 		using (GameRun run = new GameRun("guest"))
 		{
-			string seen = run.Play("frames 600", "screen", "tap 396 568", "frames 1200", "screen");
+			string seen = run.Play("frames 30", "screen", "frames 570", "screen", "tap 396 568", "frames 1200", "screen");
+			Assert.Contains("DramevioPrefab", seen.Split("scene ")[1]);
 			Assert.Contains("やつらは突如飛来した", seen);
 			Assert.Contains("ようこそ！", GameRun.Last(seen));
 			User player = Player(run);
