@@ -1,11 +1,13 @@
 // Stands in for the UnityJson library of the LINE Game SDK plug-in: JsonWriter and JsonMapper write JSON,
-// JSONNode / JSONArray hold parsed JSON, Lexer cuts JSON text into tokens.
+// JSONNode / JSONArray hold parsed JSON.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using System.Text;
+using System.Text.Json;
+using System.Text.Json.Nodes;
 
 namespace UnityJson
 {
@@ -191,62 +193,30 @@ namespace UnityJson
 			return aNode == null ? null : aNode.Value;
 		}
 
+		// parsing hands on to System.Text.Json
 		public static JSONNode Parse(string aJSON)
 		{
-			Lexer lexer = new Lexer(aJSON);
-			lexer.NextToken();
-			JSONNode node = ParseValue(lexer);
-			if (lexer.Token != Lexer.End)
-				throw new FormatException("JSON: text after the value at " + lexer.Position);
-			return node;
+			return From(JsonNode.Parse(aJSON));
 		}
 
-		static JSONNode ParseValue(Lexer aLexer)
+		static JSONNode From(JsonNode aNode)
 		{
-			if (aLexer.Token == '{') {
+			if (aNode is JsonObject) {
 				JSONClass obj = new JSONClass();
-				aLexer.NextToken();
-				while (aLexer.Token != '}') {
-					if (aLexer.Token != Lexer.String)
-						throw new FormatException("JSON: key expected at " + aLexer.Position);
-					string key = aLexer.StringValue;
-					aLexer.NextToken();
-					if (aLexer.Token != ':')
-						throw new FormatException("JSON: ':' expected at " + aLexer.Position);
-					aLexer.NextToken();
-					obj.Add(key, ParseValue(aLexer));
-					if (aLexer.Token == ',')
-						aLexer.NextToken();
-					else if (aLexer.Token != '}')
-						throw new FormatException("JSON: ',' or '}' expected at " + aLexer.Position);
-				}
-				aLexer.NextToken();
+				foreach (KeyValuePair<string, JsonNode> item in (JsonObject)aNode)
+					obj.Add(item.Key, From(item.Value));
 				return obj;
 			}
-			if (aLexer.Token == '[') {
+			if (aNode is JsonArray) {
 				JSONArray array = new JSONArray();
-				aLexer.NextToken();
-				while (aLexer.Token != ']') {
-					array.Add(ParseValue(aLexer));
-					if (aLexer.Token == ',')
-						aLexer.NextToken();
-					else if (aLexer.Token != ']')
-						throw new FormatException("JSON: ',' or ']' expected at " + aLexer.Position);
-				}
-				aLexer.NextToken();
+				foreach (JsonNode item in (JsonArray)aNode)
+					array.Add(From(item));
 				return array;
 			}
-			JSONData data;
-			switch (aLexer.Token) {
-			case Lexer.String: data = new JSONData(aLexer.StringValue, true); break;
-			case Lexer.Number:
-			case Lexer.True:
-			case Lexer.False: data = new JSONData(aLexer.StringValue, false); break;
-			case Lexer.Null: data = null; break;
-			default: throw new FormatException("JSON: value expected at " + aLexer.Position);
-			}
-			aLexer.NextToken();
-			return data;
+			if (aNode == null)
+				return null;
+			JsonElement e = aNode.GetValue<JsonElement>();
+			return e.ValueKind == JsonValueKind.String ? new JSONData(e.GetString(), true) : new JSONData(e.GetRawText(), false);
 		}
 	}
 
@@ -332,99 +302,8 @@ namespace UnityJson
 		}
 	}
 
-	// cuts JSON text into tokens: the punctuation characters, String, Number, True, False, Null, End
+	// the JSON library's tokenizer, held by its parser state (FsmContext); parsing here is JSONNode.Parse's
 	public class Lexer
 	{
-		public const char String = 's';
-		public const char Number = 'n';
-		public const char True = 't';
-		public const char False = 'f';
-		public const char Null = 'z';
-		public const char End = '\0';
-
-		string mText;
-
-		public char Token { get; private set; }
-		public string StringValue { get; private set; }
-		public int Position { get; private set; }
-
-		public Lexer(string text)
-		{
-			mText = text ?? string.Empty;
-		}
-
-		public bool NextToken()
-		{
-			while (Position < mText.Length && char.IsWhiteSpace(mText[Position]))
-				Position++;
-			StringValue = null;
-			if (Position >= mText.Length) {
-				Token = End;
-				return false;
-			}
-			char c = mText[Position];
-			if ("{}[]:,".IndexOf(c) >= 0) {
-				Token = c;
-				Position++;
-			} else if (c == '"') {
-				Token = String;
-				StringValue = ReadString();
-			} else if (c == '-' || char.IsDigit(c)) {
-				int start = Position;
-				while (Position < mText.Length && "+-.eE0123456789".IndexOf(mText[Position]) >= 0)
-					Position++;
-				Token = Number;
-				StringValue = mText.Substring(start, Position - start);
-			} else if (ReadWord("true")) {
-				Token = True;
-				StringValue = "true";
-			} else if (ReadWord("false")) {
-				Token = False;
-				StringValue = "false";
-			} else if (ReadWord("null")) {
-				Token = Null;
-			} else {
-				throw new FormatException("JSON: unexpected '" + c + "' at " + Position);
-			}
-			return true;
-		}
-
-		bool ReadWord(string word)
-		{
-			if (string.CompareOrdinal(mText, Position, word, 0, word.Length) != 0)
-				return false;
-			Position += word.Length;
-			return true;
-		}
-
-		string ReadString()
-		{
-			StringBuilder builder = new StringBuilder();
-			Position++;
-			while (true) {
-				if (Position >= mText.Length)
-					throw new FormatException("JSON: unterminated string");
-				char c = mText[Position++];
-				if (c == '"')
-					return builder.ToString();
-				if (c != '\\') {
-					builder.Append(c);
-					continue;
-				}
-				char e = mText[Position++];
-				switch (e) {
-				case 'n': builder.Append('\n'); break;
-				case 'r': builder.Append('\r'); break;
-				case 't': builder.Append('\t'); break;
-				case 'b': builder.Append('\b'); break;
-				case 'f': builder.Append('\f'); break;
-				case 'u':
-					builder.Append((char)int.Parse(mText.Substring(Position, 4), NumberStyles.HexNumber));
-					Position += 4;
-					break;
-				default: builder.Append(e); break;
-				}
-			}
-		}
 	}
 }
