@@ -48,4 +48,88 @@ public class RoundJobsTests
 			Assert.True(user.MedalFree > medals);
 		}
 	}
+
+	// from the map: the round's set-up and start, then the paddle moved to the left edge, away from the enemy bullets
+	static readonly string[] Away = GameRun.ToRound.Take(11).Concat(new[] { "drag 396 900 40 900" }).ToArray();
+
+	[Fact]
+	public void ContinueIsFreeOnceThenPaidInCrystals()
+	{
+		using (GameRun run = new GameRun())
+		{
+			User user = run.ReturningAt(6);
+			long crystals = user.CrystalFree;
+			string seen = run.Play(GameRun.ToMap.Concat(Away).Concat(new[] { "frames 4000", "screen", "press btn_continue_off", "frames 2100", "screen",
+				"press btn_continue_off", "frames 300", "screen" }).ToArray());
+			string[] screens = seen.Split("scene ").Skip(1).ToArray();
+			Assert.Contains("タイムを　　　　追加", screens[0]);
+			Assert.Contains("continue_icon_free", screens[0]);
+			Assert.Contains("btn_continue_off", screens[1]);
+			Assert.DoesNotContain("continue_icon_free", screens[1]);
+			Assert.DoesNotContain("btn_continue_off", screens[2]);
+			Assert.Contains("ig_pause", screens[2]);
+			Assert.Equal(1L, user.Rec["ContinueCount"]);
+			Assert.Equal(crystals - 5, user.CrystalFree);
+		}
+	}
+
+	[Fact]
+	public void ShortOfCrystalsOffersTheShopAndGivingUpEndsTheRound()
+	{
+		using (GameRun run = new GameRun())
+		{
+			User user = run.ReturningAt(6);
+			user.Rec["ContinueCount"] = 1L;
+			user.CrystalFree = 0;
+			string seen = run.Play(GameRun.ToMap.Concat(Away).Concat(new[] { "frames 4000", "press btn_continue_off", "frames 120", "screen", "press btn_OK", "frames 120", "screen",
+				"press btn_close", "frames 120", "press close_btn", "frames 400", "screen", "press btn_map", "frames 300", "screen" }).ToArray());
+			string[] screens = seen.Split("scene ").Skip(1).ToArray();
+			Assert.Contains("クリスタルが足りません。", screens[0]);
+			Assert.Contains("クリスタルを購入できます。", screens[1]);
+			Assert.Contains("gameover_title", screens[2]);
+			Assert.StartsWith("SceneMap", screens[3]);
+			Assert.Equal(0, At(user, "RoundCleared", 6));
+			Assert.Equal(0L, user.CrystalFree);
+		}
+	}
+
+	[Fact]
+	public void RankingStageEndsByTimeAndSetsTheScore()
+	{
+		using (GameRun run = new GameRun())
+		{
+			User user = run.ReturningAt(6);
+			user.Rec["RankingStageOpened"] = 1L;
+			string seen = run.Play(GameRun.ToMap.Concat(new[] { "frames 200", "press btn_rankingmode", "frames 200", "press btn_japan_off", "frames 120", "screen",
+				"press btn_setup", "frames 120", "press btn_start_off", "frames 250", "drag 396 900 40 900", "frames 8000", "screen",
+				"press close_btn", "frames 600", "press close_btn", "frames 200", "screen", "press btn_map", "frames 300", "screen" }).ToArray());
+			string[] screens = seen.Split("scene ").Skip(1).ToArray();
+			Assert.Contains("btn_japan_on", screens[0]);
+			Assert.Contains("ハイスコアをさらに", screens[1]);
+			Assert.Contains("score_bg", screens[2]);
+			Assert.Contains("btn_retry", screens[2]);
+			Assert.StartsWith("SceneMap", screens[3]);
+			Assert.False(string.IsNullOrEmpty(user.RankingName));
+			Assert.Equal(1L, user.Rec["RankingStagePlayCount"]);
+		}
+	}
+
+	[Fact]
+	public void NewPlayerClearsTheTutorialRoundAndTheTutorialLevelIsSaved()
+	{
+		using (GameRun run = new GameRun())
+		{
+			string[] page = { "tap 396 950", "frames 5", "tap 396 950", "frames 60" };
+			string[] shoot = GameRun.Shoot.Concat(new[] { "frames 900" }).ToArray();
+			string seen = run.Play(GameRun.Start.Concat(page).Concat(page).Concat(page).Concat(new[] { "frames 420", "screen" }).Concat(page).Concat(page)
+				.Concat(shoot).Concat(shoot).Concat(shoot).Concat(new[] { "screen" }).ToArray());
+			string[] screens = seen.Split("scene ").Skip(1).ToArray();
+			User user = run.Server.Game.Users.Values.Single(u => u.Session != null);
+			Assert.Contains("invader_normal", screens[0]);
+			Assert.Contains("stageclear_title", screens[1]);
+			Assert.Contains("btn_next", screens[1]);
+			Assert.Equal(1L, user.Rec["TutorialLevel"]);
+			Assert.Equal(1, At(user, "RoundCleared", 1));
+		}
+	}
 }

@@ -418,8 +418,8 @@ Debug.Log("####################################### " + Preferences.InfoPlayer.Ge
 
 			// ゲージ動作
 			if(ModeTimer == 0) {
-				expPlayerStep = expPlayerAdd / gaugeFrame;
-				expPaddleStep = expPaddleAdd / gaugeFrame;
+				expPlayerStep = Mathf.Max(expPlayerAdd / gaugeFrame, 1);
+				expPaddleStep = Mathf.Max(expPaddleAdd / gaugeFrame, 1);
 
 				if(expMultiply) {
 					expMultiply0.Enabled = true;
