@@ -50,10 +50,10 @@ public class DataTests
 		BlockMapController.ReadDefine(1, 0, 0);
 		BlockMapController.ReadBlockMap(1, 0, 0, 0);
 
-		// cleartype "block": all 75 blocks (5 rows of 15) on the first condition only
-		Assert.Equal(2, SceneGameController.RoundClearType[0]);
+		// cleartype "invader=8" on the first condition only, over 75 blocks (5 rows of 15) and a wave
+		Assert.Equal(1, SceneGameController.RoundClearType[0]);
 		Assert.Equal(new[] { false, true, true }, SceneGameController.RoundCleared);
-		Assert.Equal(75, SceneGameController.RoundClearBlockCount);
+		Assert.Equal(8, SceneGameController.RoundClearInvaderCount);
 		// itemblock "8,1,1,1,0,...": a draw of 8 with one of items 0..2
 		Assert.Equal(8, SceneGameController.RoundItemBlockLength);
 		Assert.Equal(new[] { 1, 1, 1, 0, 0, 0, 0, 0 }, SceneGameController.RoundItemBlockCount);
@@ -81,8 +81,10 @@ public class DataTests
 		BlockMapController.ReadWaveMap(3, 0, 0, 0);
 		Assert.Single(InvaderSetController.InvaderSetList);
 		Assert.Equal(18, SceneGameController.RoundInvaderCount);
+		// "invader=12" and, on the second condition, "wave": all waves destroyed
 		BlockMapController.ReadDefine(2, 0, 0);
-		Assert.Equal(0, SceneGameController.RoundClearType[0]);
+		Assert.Equal(new[] { 1, 0 }, new[] { SceneGameController.RoundClearType[0], SceneGameController.RoundClearType[1] });
+		Assert.Equal(new[] { false, false, true }, SceneGameController.RoundCleared);
 	}
 
 	[Fact]

@@ -92,13 +92,14 @@ public class PlayTests
 	public void BallBreaksABlockCountsTheComboAndBouncesBack()
 	{
 		Round(1);
+		int left = SceneGameController.RoundClearBlockCount;
 		// straight up into the lowest row's middle block (column 8, map row 37, at 0, 2.2)
 		Ball ball = Shoot(0f, 1.5f, 0f);
 		for (int i = 0; i < 10 && BlockMapController.BlockMap[8, 37] != 0; i++) Engine.Frame();
 		Assert.Equal(0, BlockMapController.BlockMap[8, 37]);
 		Assert.Null(BlockMapController.BlockIndex[8, 37]);
 		Assert.Equal(5, BlockMapController.BlockMap[7, 37]);
-		Assert.Equal(74, SceneGameController.RoundClearBlockCount);
+		Assert.Equal(left - 1, SceneGameController.RoundClearBlockCount);
 		Assert.Equal(50, SceneGameController.RoundScore);
 		Assert.Equal(1, SceneGameController.RoundCombo);
 		Assert.True(Step(ball).y < 0f);
