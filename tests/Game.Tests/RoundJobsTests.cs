@@ -122,12 +122,13 @@ public class RoundJobsTests
 			string[] page = { "tap 396 950", "frames 5", "tap 396 950", "frames 60" };
 			string[] shoot = GameRun.Shoot.Concat(new[] { "frames 900" }).ToArray();
 			string seen = run.Play(GameRun.Start.Concat(page).Concat(page).Concat(page).Concat(new[] { "frames 420", "screen" }).Concat(page).Concat(page)
-				.Concat(shoot).Concat(shoot).Concat(shoot).Concat(new[] { "screen" }).ToArray());
+				.Concat(shoot).Concat(shoot).Concat(shoot).Concat(new[] { "screen", "press btn_next", "frames 400", "screen" }).ToArray());
 			string[] screens = seen.Split("scene ").Skip(1).ToArray();
 			User user = run.Server.Game.Users.Values.Single(u => u.Session != null);
 			Assert.Contains("invader_normal", screens[0]);
 			Assert.Contains("stageclear_title", screens[1]);
 			Assert.Contains("btn_next", screens[1]);
+			Assert.StartsWith("SceneMap", screens[2]);
 			Assert.Equal(1L, user.Rec["TutorialLevel"]);
 			Assert.Equal(1, At(user, "RoundCleared", 1));
 		}
