@@ -94,23 +94,28 @@ public class RoundJobsTests
 	}
 
 	[Fact]
-	public void RankingStageEndsByTimeAndSetsTheScore()
+	public void RankingStageSetsTheScoreAndTellsOvertakenFriends()
 	{
 		using (GameRun run = new GameRun())
 		{
 			User user = run.ReturningAt(6);
 			user.Rec["RankingStageOpened"] = 1L;
+			string[] play = Enumerable.Repeat(GameRun.Shoot.Concat(new[] { "frames 600" }), 10).SelectMany(c => c).ToArray();
 			string seen = run.Play(GameRun.ToMap.Concat(new[] { "frames 200", "press btn_rankingmode", "frames 200", "press btn_japan_off", "frames 120", "screen",
-				"press btn_setup", "frames 120", "press btn_start_off", "frames 250", "drag 396 900 40 900", "frames 8000", "screen",
-				"press close_btn", "frames 600", "press close_btn", "frames 200", "screen", "press btn_map", "frames 300", "screen" }).ToArray());
+				"press btn_setup", "frames 120", "press btn_start_off", "frames 250" }).Concat(play).Concat(new[] { "drag 396 900 40 900", "frames 8000", "screen",
+				"press close_btn", "frames 600", "press close_btn", "frames 200", "screen", "press btn_map", "frames 300", "press close_btn", "frames 300", "screen",
+				"press btn_inform_small", "frames 200", "screen", "press btn_announce", "frames 300", "screen", "press btn_OK", "frames 300", "press btn_close", "frames 400", "screen" }).ToArray());
 			string[] screens = seen.Split("scene ").Skip(1).ToArray();
 			Assert.Contains("btn_japan_on", screens[0]);
 			Assert.Contains("ハイスコアをさらに", screens[1]);
 			Assert.Contains("score_bg", screens[2]);
-			Assert.Contains("btn_retry", screens[2]);
-			Assert.StartsWith("SceneMap", screens[3]);
-			Assert.False(string.IsNullOrEmpty(user.RankingName));
+			Assert.Contains("text 331 プレイヤー\ntext 471 たろう", screens[3]);
+			Assert.Contains("ランクアップしたことを", screens[4]);
+			Assert.Contains("お知らせが完了しました。", screens[5]);
+			Assert.StartsWith("SceneMap", screens[6]);
+			Assert.True((long)user.Rec["RankingHighScoreTotal"] > 0);
 			Assert.Equal(1L, user.Rec["RankingStagePlayCount"]);
+			Assert.Contains(run.Server.Game.Mails, m => m.To == user.Id && m.SendKind == 106);
 		}
 	}
 
