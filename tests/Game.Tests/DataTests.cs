@@ -8,7 +8,7 @@ public class DataTests
 {
 	// the boot scene: CommonController wakes once a run, as in the game (its Start, which goes on to the title, never runs),
 	// and SoundController; the scene's own BlockMapController; level data from the game's own Resources
-	public static void Boot()
+	internal static void Boot()
 	{
 		Engine.Reset();
 		if (CommonController.ConfigAttackDefine[0] == null)
