@@ -83,7 +83,6 @@ namespace GameServer
 		public Dictionary<int, User> Users = new Dictionary<int, User>();
 		public List<Mail> Mails = new List<Mail>();
 		public Dictionary<string, User> Reservations = new Dictionary<string, User>();
-		Dictionary<string, Dictionary<string, object>> reservedCoin = new Dictionary<string, Dictionary<string, object>>();
 		Dictionary<string, long> lastSent = new Dictionary<string, long>();		// "from,to,kind" -> time
 		Dictionary<long, Dictionary<int, long>> scores = new Dictionary<long, Dictionary<int, long>>();	// ranking period -> user -> score
 		HashSet<string> rewarded = new HashSet<string>();
@@ -109,22 +108,6 @@ namespace GameServer
 
 		////////////////////////////////////////////////////////////////
 		// called by the tests
-
-		// the LINE coin server's part after a paid purchase: credits the reserved product
-		public bool CompletePurchase(string orderId)
-		{
-			lock (this) {
-				if (!Reservations.ContainsKey(orderId)) {
-					return false;
-				}
-				User u = Reservations[orderId];
-				Dictionary<string, object> coin = reservedCoin[orderId];
-				u.CrystalPay += (long)coin["PayAmount"];
-				u.CrystalFree += (long)coin["NoPayAmount"];
-				Reservations.Remove(orderId);
-				return true;
-			}
-		}
 
 		// closes the running ranking period; the next one starts
 		public void EndRankingPeriod()
@@ -478,7 +461,6 @@ namespace GameServer
 			}
 			string orderId = string.Format("{0}{1:000000}", u.Id, nextOrder++);
 			Reservations[orderId] = u;
-			reservedCoin[orderId] = coin;
 			return List(Dict("productId", coin["ProductID"], "cpId", "avsi", "currency", "JPY", "price", coin["ItemPrice"],
 				"location", "JP", "orderId", orderId, "reservationStatus", "0"));
 		}
