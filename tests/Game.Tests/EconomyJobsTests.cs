@@ -186,7 +186,7 @@ public class EconomyJobsTests
 		{
 			run.Returning();
 			string seen = FromMap(run, "tap 330 1065", "frames 120",		// map 56040
-				"tap 102 1073", "frames 30", "tap 298 1073", "frames 30", "tap 102 1073", "frames 30",	// BGM off, SE off, BGM on
+				"tap 102 1073", "frames 30", "press toggle_off_bg", "frames 30", "tap 298 1073", "frames 30",	// BGM off, on again by its drawn off switch, SE off
 				"tap 102 973", "frames 120", "screen",						// tutorial replay 9160
 				"press btn_skip", "frames 60",
 				"tap 298 973", "frames 30", "tap 494 973", "frames 30", "tap 102 873", "frames 30", "tap 298 873", "frames 30",	// notices, how to play, help, credits
