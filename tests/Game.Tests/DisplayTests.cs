@@ -36,6 +36,10 @@ public class DisplayTests
 		score.Set(1000);
 		Engine.Frame();
 		Assert.Equal("1,643", Shown("gamefigure"));
+		// no step (an upgrade's price of 0 as its step): the new value at once
+		score.Set(500, 0);
+		Engine.Frame();
+		Assert.Equal("500", Shown("gamefigure"));
 
 		score.SetDirect(7);
 		Engine.Frame();

@@ -206,7 +206,9 @@ public class FigureSet2 : DisplayUnit
 	private void UpdateFigure()
 	{
 		long difference = value - valueDisp;
-		if(difference > valueDispStep) {
+		if(valueDispStep <= 0) {
+			// 歩幅が無ければすぐに表示
+		} else if(difference > valueDispStep) {
 			difference = valueDispStep;
 		} else if(difference < -valueDispStep) {
 			difference = -valueDispStep;
