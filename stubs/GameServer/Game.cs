@@ -301,7 +301,10 @@ namespace GameServer
 			User u = Users.Values.FirstOrDefault(x => x.Mid == r.MemberMid);
 			if (u == null) {
 				u = NewUser(r.MemberMid);
-				GreetNewPlayer(u);
+				// a guest (no LINE access token) has no LINE friends to greet it
+				if (Str(r, "TokenA") != string.Empty) {
+					GreetNewPlayer(u);
+				}
 			}
 			long now = Now();
 			if (u.Saved != 0) {

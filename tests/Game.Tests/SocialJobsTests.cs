@@ -47,7 +47,8 @@ public class SocialJobsTests
 			Assert.Contains("ようこそ！", GameRun.Last(seen));
 			User player = Player(run);
 			Assert.DoesNotContain(run.Server.Game.Data.Friends, f => (string)f["mid"] == player.Mid);
-			Assert.Equal(3, run.Server.Game.Mails.Count(m => m.To == player.Id));
+			// the login bonus only: a guest has no LINE friends to send it EP
+			Assert.Equal(105, run.Server.Game.Mails.Single(m => m.To == player.Id).SendKind);
 		}
 	}
 
@@ -202,10 +203,9 @@ public class SocialJobsTests
 				"tap 600 605", "frames 90", "screen", "press btn_OK", "frames 90", "press btn_get_all", "frames 90", "screen", "press btn_OK", "frames 120", "screen"));
 			string[] screens = seen.Split("scene ").Skip(1).ToArray();
 			Assert.Contains("×100", screens[0]);
-			Assert.Contains("レゼントを受け取", screens[1]);
-			Assert.Contains("ました。", screens[1]);
+			Assert.Contains("プレゼントを受け取りました。", screens[1]);
 			Assert.Contains("このメッセージは受けとれません。", screens[2]);
-			Assert.Contains("ゼントを全て受け", screens[3]);
+			Assert.Contains("プレゼントを全て受け取りますか？", screens[3]);
 			Assert.Contains("受け取れませんでした。", screens[4]);
 			Assert.Equal(medal + 100, player.MedalFree);
 			Assert.Equal(ep, (long)player.Rec["EnergyPoint"]);
@@ -225,7 +225,7 @@ public class SocialJobsTests
 			Assert.Contains("text 410 はなこ", screens[0]);
 			Assert.Contains("text 550 けんじ", screens[0]);
 			Assert.Contains("友だちを招待しますか？", screens[1]);
-			Assert.Contains("メッセージを送信しました。", screens[2]);
+			Assert.Contains("招待メッセージを送信しました。", screens[2]);
 			Assert.Contains("友だち招待1人達成！", screens[3]);
 			Assert.Equal(new[] { "u7c6f3e2ad48b4a91c0d1e2f3a4b5c693" }, Player(run).Invited);
 			Assert.Equal("0>3:2,3=100,10", MailsOf(run, 101));
@@ -241,9 +241,10 @@ public class SocialJobsTests
 			run.Returning();
 			User player = Player(run);
 			Request login = new Request { Path = "/user/login", MemberMid = "u7c6f3e2ad48b4a91c0d1e2f3a4b5c693" };
+			login.Query["TokenA"] = "line";
 			run.Server.Game.Handle(login, out _);
 			string seen = run.Play(Map("press btn_mpfriend", "frames 120", "press btn_invite_off", "frames 120", "tap 600 325", "frames 60", "press btn_invote", "frames 60", "screen"));
-			Assert.Contains("招待できるのは50人までです。", GameRun.Last(seen));
+			Assert.Contains("１日に招待できるのは50人までです。", GameRun.Last(seen));
 			Assert.Empty(player.Invited);
 			Assert.Equal(string.Empty, MailsOf(run, 101));
 		}
