@@ -25,6 +25,8 @@ static class Program
 					case "tap": Tap(F(a[1]), F(a[2])); break;
 					case "press": Press(a[1]); break;
 					case "drag": Drag(F(a[1]), F(a[2]), F(a[3]), F(a[4])); break;
+					case "touch": Touch(true, F(a[1]), F(a[2])); break;
+					case "release": Touch(false, touchX, touchY); break;
 					case "back": Engine.Back(true); Run(1); Engine.Back(false); Run(1); break;
 					case "screen": Show(); break;
 					case "quit": PlayerPrefs.Save(); return 0;
@@ -52,6 +54,16 @@ static class Program
 		Engine.Touch(true, x, y);
 		Run(1);
 		Engine.Touch(false, x, y);
+		Run(1);
+	}
+
+	// the finger put down or moved while down (it stays down over the following frames), or lifted where it is
+	static float touchX, touchY;
+	static void Touch(bool down, float x, float y)
+	{
+		touchX = x;
+		touchY = y;
+		Engine.Touch(down, x, y);
 		Run(1);
 	}
 

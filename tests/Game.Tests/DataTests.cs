@@ -54,9 +54,9 @@ public class DataTests
 		Assert.Equal(1, SceneGameController.RoundClearType[0]);
 		Assert.Equal(new[] { false, true, true }, SceneGameController.RoundCleared);
 		Assert.Equal(8, SceneGameController.RoundClearInvaderCount);
-		// itemblock "8,1,1,1,0,...": a draw of 8 with one of items 0..2
+		// itemblock "8,1,1,1,0,0,0,0,1": a draw of 8 with one of items 0..2 and one skill item (7)
 		Assert.Equal(8, SceneGameController.RoundItemBlockLength);
-		Assert.Equal(new[] { 1, 1, 1, 0, 0, 0, 0, 0 }, SceneGameController.RoundItemBlockCount);
+		Assert.Equal(new[] { 1, 1, 1, 0, 0, 0, 0, 1 }, SceneGameController.RoundItemBlockCount);
 		// the file's 11th line (the first two lie above the screen) is map row 41, its second column block type 1
 		Assert.Equal(0, BlockMapController.BlockMap[0, 41]);
 		Assert.Equal(1, BlockMapController.BlockMap[1, 41]);

@@ -89,6 +89,28 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void CaughtBallIsHeldWhileTheTouchIsHeldAndLetGoOnRelease()
+	{
+		Round(1);
+		// the catch skill started (StartItemSkill), the finger down on the paddle
+		SceneGameController.RoundSkillCatchTimer = 600f;
+		Engine.Touch(true, 396f, 968f);
+		Engine.Frame();
+		Ball ball = Shoot(0.3f, -3f, 1f);
+		for (int i = 0; i < 10 && SceneGameController.RoundBallHitCount == 0; i++) Engine.Frame();
+		Assert.Equal(1, SceneGameController.RoundBallHitCount);
+		Engine.Frame();
+		Vector2 held = ball.Position;
+		for (int i = 0; i < 30; i++) Engine.Frame();
+		Assert.Equal(held, ball.Position);
+		// let go: away up the next frames
+		Engine.Touch(false, 396f, 968f);
+		Engine.Frame();
+		Engine.Frame();
+		Assert.True(Step(ball).y > 0f);
+	}
+
+	[Fact]
 	public void BallBreaksABlockCountsTheComboAndBouncesBack()
 	{
 		Round(1);
