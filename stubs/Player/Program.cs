@@ -51,10 +51,8 @@ static class Program
 
 	static void Tap(float x, float y)
 	{
-		Engine.Touch(true, x, y);
-		Run(1);
-		Engine.Touch(false, x, y);
-		Run(1);
+		Touch(true, x, y);
+		Touch(false, x, y);
 	}
 
 	// the finger put down or moved while down (it stays down over the following frames), or lifted where it is
@@ -77,15 +75,10 @@ static class Program
 	// touch, move over ten frames, release
 	static void Drag(float x1, float y1, float x2, float y2)
 	{
-		Engine.Touch(true, x1, y1);
-		Run(1);
+		Touch(true, x1, y1);
 		for (int i = 1; i <= 10; i++)
-		{
-			Engine.Touch(true, x1 + (x2 - x1) * i / 10, y1 + (y2 - y1) * i / 10);
-			Run(1);
-		}
-		Engine.Touch(false, x2, y2);
-		Run(1);
+			Touch(true, x1 + (x2 - x1) * i / 10, y1 + (y2 - y1) * i / 10);
+		Touch(false, x2, y2);
 	}
 
 	static void Show()
