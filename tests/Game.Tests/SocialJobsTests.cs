@@ -97,7 +97,7 @@ public class SocialJobsTests
 			run.Returning();
 			Player(run).Rec["LoginDate"] = (long)Player(run).Rec["LoginDate"] - 86400;
 			string seen = run.Play(ToNotice.Concat(new[] { "screen", "press btn_close", "frames 120", "screen" }).ToArray());
-			Assert.Contains("ログインボーナス2日め！", seen);
+			Assert.Contains("ログインボーナス2日め！\ntext 610 報酬はメッセージボックスにお送りします。", seen);
 			Assert.Contains("×200", seen);
 			Assert.Contains("banner0.png", GameRun.Last(seen));
 			Assert.Equal(2L, Player(run).Rec["LoginDayCount"]);
@@ -140,7 +140,7 @@ public class SocialJobsTests
 				"press btn_close", "frames 200", "screen", "press btn_close", "frames 200", "screen", "press btn_close", "frames 200", "screen" }).ToArray());
 			string[] screens = seen.Split("scene ").Skip(1).ToArray();
 			Assert.Contains("text 331 プレイヤー\ntext 471 たろう\ntext 611 さくら", screens[0]);
-			Assert.Contains("友だちランキング1位", screens[1]);
+			Assert.Contains("友だちランキング1位に入賞しました！", screens[1]);
 			Assert.Contains("×3", screens[1]);
 			Assert.Contains("×500", screens[2]);
 			Assert.Contains("全国ランキング1位", screens[3]);
