@@ -27,17 +27,17 @@ public class DataTests
 		TextureMap map = new GameObject("Map").AddComponent<TextureMap>();
 		map.Initialize("N", 792f, 1136f, 100);
 
-		// N_text01,410,310,140,56: its centre, pixels from the top left to units from the screen centre
-		Assert.Equal(new Vector2(0.84f, 2.30f), map.GetPosition("N_text01"), new V2());
+		// N_text01,338,210,140,56: its centre, pixels from the top left to units from the screen centre
+		Assert.Equal(new Vector2(0.12f, 3.30f), map.GetPosition("N_text01"), new V2());
 		Assert.Equal(new Vector2(0.7f, 0.28f), map.GetHit("N_text01"), new V2());
 		Assert.Equal("N_text01", map.GetTextureMapParts("N_text01").PartsSprite.name);
 		// a name used twice is numbered in file order; each line draws 4 above the one before
-		Assert.Equal(new Vector2(0f, 2.43f), map.GetPosition("list01_base", 0), new V2());
-		Assert.Equal(new Vector2(0f, 1.03f), map.GetPosition("list01_base", 1), new V2());
-		Assert.Equal(100 + 4 * 11, map.GetSortingOrder("N_text01"));
-		Assert.Equal(100 + 4 * 18, map.GetSortingOrder("list01_base", 1));
+		Assert.Equal(new Vector2(0f, 1.03f), map.GetPosition("list01_base", 0), new V2());
+		Assert.Equal(new Vector2(0f, -0.37f), map.GetPosition("list01_base", 1), new V2());
+		Assert.Equal(100 + 4 * 12, map.GetSortingOrder("N_text01"));
+		Assert.Equal(100 + 4 * 19, map.GetSortingOrder("list01_base", 1));
 		// maskon..maskoff: the mask itself, the parts it masks, then plain again
-		Assert.Equal(new[] { 0, 2, 3, 0, 0 }, new[] { "textbox1_icon", "maskon_invitebar_bg", "character_rank", "maskoff_invitebar_bg", "reward_character" }
+		Assert.Equal(new[] { 0, 2, 3, 0, 0 }, new[] { "textbox1_icon", "maskon_invitebar_bg", "invitebar", "maskoff_invitebar_bg", "reward_character" }
 			.Select(n => map.GetTextureMapParts(n).MaterialType).ToArray());
 	}
 

@@ -167,8 +167,8 @@ public class EconomyJobsTests
 		{
 			run.Returning();
 			string seen = FromMap(run, "tap 462 1065", "frames 120",		// map 56050
-				"tap 298 1073", "frames 120", "press btn_OK", "frames 150", "press btn_OK", "frames 120",	// Charge 2620, free from level 0
-				"tap 298 1073", "frames 120", "screen", "press btn_OK", "frames 150", "screen", "press btn_OK", "frames 120", "screen");
+				"tap 550 349", "frames 120", "press btn_OK", "frames 150", "press btn_OK", "frames 120",	// Charge 2620, free from level 0
+				"tap 550 349", "frames 120", "screen", "press btn_OK", "frames 150", "screen", "press btn_OK", "frames 120", "screen");
 			string[] screens = seen.Split("scene ");
 			Assert.DoesNotContain("\\u0007", seen);
 			Assert.Contains("Charge強化を", screens[1]);

@@ -62,7 +62,7 @@ public class RoundJobsTests
 			string seen = run.Play(GameRun.ToMap.Concat(Away).Concat(new[] { "frames 4000", "screen", "press btn_continue_off", "frames 2100", "screen",
 				"press btn_continue_off", "frames 300", "screen" }).ToArray());
 			string[] screens = seen.Split("scene ").Skip(1).ToArray();
-			Assert.Contains("タイムを　　　　追加", screens[0]);
+			Assert.Contains("タイムを　3　0　秒　追加", screens[0]);
 			Assert.Contains("continue_icon_free", screens[0]);
 			Assert.Contains("btn_continue_off", screens[1]);
 			Assert.DoesNotContain("continue_icon_free", screens[1]);
@@ -109,7 +109,7 @@ public class RoundJobsTests
 			Assert.Contains("btn_japan_on", screens[0]);
 			Assert.Contains("ハイスコアをさらに", screens[1]);
 			Assert.Contains("score_bg", screens[2]);
-			Assert.Contains("text 331 プレイヤー\ntext 471 たろう", screens[3]);
+			Assert.Contains("text 282 プレイヤー\ntext 422 たろう", screens[3]);
 			Assert.Contains("ランクアップしたことを", screens[4]);
 			Assert.Contains("お知らせが完了しました。", screens[5]);
 			Assert.StartsWith("SceneMap", screens[6]);

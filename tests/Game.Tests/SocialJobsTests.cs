@@ -70,7 +70,7 @@ public class SocialJobsTests
 			Assert.Contains("number_lv_1 number_lv_2 number_lv_3 number_lv_7", screens[0]);
 			Assert.Contains("text 262 さくら\ntext 402 たろう", screens[1]);
 			Assert.Contains("1/20", screens[2]);
-			Assert.Contains("text 410 けんじ", screens[2]);
+			Assert.Contains("text 437 けんじ", screens[2]);
 			Assert.DoesNotContain("はなこ", screens[2]);
 		}
 	}
@@ -139,7 +139,7 @@ public class SocialJobsTests
 				"press btn_close", "frames 200", "screen", "press btn_close", "frames 200", "screen", "press btn_close", "frames 200", "screen",
 				"press btn_close", "frames 200", "screen", "press btn_close", "frames 200", "screen", "press btn_close", "frames 200", "screen" }).ToArray());
 			string[] screens = seen.Split("scene ").Skip(1).ToArray();
-			Assert.Contains("text 331 プレイヤー\ntext 471 たろう\ntext 611 さくら", screens[0]);
+			Assert.Contains("text 282 プレイヤー\ntext 422 たろう\ntext 562 さくら", screens[0]);
 			Assert.Contains("友だちランキング1位に入賞しました！", screens[1]);
 			Assert.Contains("×3", screens[1]);
 			Assert.Contains("×500", screens[2]);
@@ -219,11 +219,11 @@ public class SocialJobsTests
 		using (GameRun run = new GameRun())
 		{
 			run.Returning();
-			string seen = run.Play(Map("press btn_mpfriend", "frames 120", "press btn_invite_off", "frames 120", "screen", "tap 600 325", "frames 60", "screen",
+			string seen = run.Play(Map("press btn_mpfriend", "frames 120", "press btn_invite_off", "frames 120", "screen", "tap 600 465", "frames 60", "screen",
 				"press btn_invote", "frames 60", "screen", "press btn_OK", "frames 60", "screen"));
 			string[] screens = seen.Split("scene ").Skip(1).ToArray();
-			Assert.Contains("text 410 はなこ", screens[0]);
-			Assert.Contains("text 550 けんじ", screens[0]);
+			Assert.Contains("text 437 はなこ", screens[0]);
+			Assert.Contains("text 577 けんじ", screens[0]);
 			Assert.Contains("友だちを招待しますか？", screens[1]);
 			Assert.Contains("招待メッセージを送信しました。", screens[2]);
 			Assert.Contains("友だち招待1人達成！", screens[3]);
@@ -243,7 +243,7 @@ public class SocialJobsTests
 			Request login = new Request { Path = "/user/login", MemberMid = "u7c6f3e2ad48b4a91c0d1e2f3a4b5c693" };
 			login.Query["TokenA"] = "line";
 			run.Server.Game.Handle(login, out _);
-			string seen = run.Play(Map("press btn_mpfriend", "frames 120", "press btn_invite_off", "frames 120", "tap 600 325", "frames 60", "press btn_invote", "frames 60", "screen"));
+			string seen = run.Play(Map("press btn_mpfriend", "frames 120", "press btn_invite_off", "frames 120", "tap 600 465", "frames 60", "press btn_invote", "frames 60", "screen"));
 			Assert.Contains("１日に招待できるのは50人までです。", GameRun.Last(seen));
 			Assert.Empty(player.Invited);
 			Assert.Equal(string.Empty, MailsOf(run, 101));
@@ -304,7 +304,7 @@ public class SocialJobsTests
 				"press btn_infomedal", "frames 90", "screen", "press btn_OK", "frames 120", "screen", "press btn_OK", "frames 300", "screen"));
 			string[] screens = seen.Split("scene ").Skip(1).ToArray();
 			Assert.Contains("順位がアップしました！", screens[0]);
-			Assert.Contains("text 331 プレイヤー\ntext 471 さくら", screens[0]);
+			Assert.Contains("text 422 プレイヤー\ntext 562 さくら", screens[0]);
 			Assert.Contains("この結果を友だちに知らせますか？", screens[1]);
 			Assert.Contains("sprites btn_OK window01a", screens[2]);
 			Assert.StartsWith("SceneMap", screens[3]);
