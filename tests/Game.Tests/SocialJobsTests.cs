@@ -68,7 +68,7 @@ public class SocialJobsTests
 			string[] screens = seen.Split("scene ").Skip(1).ToArray();
 			Assert.Contains("guifigure_9 guifigure_8 guifigure_7 guifigure_10 guifigure_6 guifigure_5 guifigure_4 guifigure_3 guifigure_2 guifigure_10 guifigure_1", screens[0]);
 			Assert.Contains("number_lv_1 number_lv_2 number_lv_3 number_lv_7", screens[0]);
-			Assert.Contains("text 262 さくら\ntext 402 たろう", screens[1]);
+			Assert.Contains("text 288 さくら\ntext 428 たろう", screens[1]);
 			Assert.Contains("1/20", screens[2]);
 			Assert.Contains("text 437 けんじ", screens[2]);
 			Assert.DoesNotContain("はなこ", screens[2]);
@@ -260,7 +260,7 @@ public class SocialJobsTests
 			string seen = run.Play(Map("press btn_mpfriend", "frames 90", "screen", "press btn_OK", "frames 1200", "press btn_close", "frames 120", "press btn_close", "frames 300",
 				"tap 396 568", "frames 300", "press btn_mpfriend", "frames 120", "screen"));
 			Assert.Contains("LINEログインすると", seen);
-			Assert.Contains("text 262 さくら\ntext 402 たろう", GameRun.Last(seen));
+			Assert.Contains("text 288 さくら\ntext 428 たろう", GameRun.Last(seen));
 			Assert.Same(player, Player(run));
 			Assert.Equal(3, run.Server.Game.Users.Count);
 		}
