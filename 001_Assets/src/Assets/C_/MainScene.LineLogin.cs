@@ -198,7 +198,7 @@ public class LineLogin : UserInterface
                     Mode += 2;
                 }
             }
-            if(ServerAPIController.Error || ServerAPIController.TimeOut)
+            else if(ServerAPIController.Error || ServerAPIController.TimeOut)
                 Mode++;
             break;
         case 10:
