@@ -116,7 +116,10 @@ public class Loading : MonoBehaviour
     private void Awake()
     {
         if(instance != null)
+        {
             Destroy(gameObject);
+            return;
+        }
         else
             instance = this;
         enable = enableOld = false;
