@@ -258,6 +258,7 @@ public class BombExplosion : MonoBehaviour {
 
 		//タイマー
 		timer = 0.0f;
+		paddleHit = false;
 
 	}
 	//画像切り替え
