@@ -37,7 +37,7 @@ public class LetterSet : DisplayUnit
 		Position = position;
 		PositionOffset = new Vector2(0f, 0f);
 		Scale = new Vector2(1f, 1f);
-		UnitColor = new Color(1f, 1f, 1f, 1f);
+		UnitColor = color;
 		Enabled = true;
 		
 		letterSum = 0;
@@ -82,6 +82,7 @@ public class LetterSet : DisplayUnit
 	
 	public void SetColor(Color color)
 	{
+		UnitColor = color;
 		for (int i = 0; i < letterList.Count; i++) {
 			Letter	lt = (Letter)letterList[i];
 			lt.SetColor(color);
