@@ -163,7 +163,7 @@ public class Print : MonoBehaviour
 			fontIndex[cx ,cy].ChangeSprite(code - 32);
 			
 			cx++;
-			if (cx >= widthMax) break;
+			if (cx >= this.width) break;
 		}
 	}
 
@@ -184,7 +184,7 @@ public class Print : MonoBehaviour
 			fontIndex[cx ,cy].ChangeSprite(code - 32, r, g, b, a);
 			
 			cx++;
-			if (cx >= widthMax) break;
+			if (cx >= this.width) break;
 		}
 	}	
 }
