@@ -1204,8 +1204,10 @@ public class CommonController : MonoBehaviour
 		public static long GetAvailableDiskSize()
 		{
 				float disk = 0f;
-				AndroidJavaObject statFs = new AndroidJavaObject("android.os.StatFs", Application.temporaryCachePath);
-				disk = (float)statFs.Call<int>("getBlockSize") * (float)statFs.Call<int>("getAvailableBlocks");
+				if (! RunningOnEditor) {
+						AndroidJavaObject statFs = new AndroidJavaObject("android.os.StatFs", Application.temporaryCachePath);
+						disk = (float)statFs.Call<int>("getBlockSize") * (float)statFs.Call<int>("getAvailableBlocks");
+				}
 				return (long)disk;
 		}
 		
