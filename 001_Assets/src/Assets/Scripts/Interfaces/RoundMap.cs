@@ -468,6 +468,9 @@ public class RoundMap : UserInterface
         for (int i = 0; i < this.areaBg.Count; i++)
             this.areaBg[i].gameObject.SetActive(active);
 
+        if (Type != TypeNormal)
+            return;
+
         for (int i = 0; i < this.mapReward.Count; i++)
             this.mapReward[i].gameObject.SetActive(active);
 
