@@ -35,7 +35,10 @@ public class StarChild:MonoBehaviour {
 			position+=offset;
 			transform.position=position;
 		}
-		else Release(this);
+		else{
+			Release(this);
+			return;
+		}
 		color.a-=0.05f;
 		if(color.a<=0f){
 			color.a=0f;
