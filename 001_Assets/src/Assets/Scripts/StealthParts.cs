@@ -18,7 +18,7 @@ public class StealthParts:MonoBehaviour {
 	void Update(){
 		if(CommonController.SystemPause || SceneGameController.GamePause)return;
 		
-		if(invader.CheckAliveStrict() && invader!=null){
+		if(invader!=null && invader.CheckAliveStrict()){
 			transform.position=invader.transform.position;
 			transform.eulerAngles=invader.transform.eulerAngles;
 			SetColor();
