@@ -17,7 +17,7 @@ public class StealthPartsBack:MonoBehaviour{
 	void Update(){
 		if(CommonController.SystemPause || SceneGameController.GamePause)return;
 		
-		if(invader.CheckAliveStrict() && invader!=null){
+		if(invader!=null && invader.CheckAliveStrict()){
 			transform.position=invader.transform.position;
 			transform.eulerAngles=invader.transform.eulerAngles;
 			SetColor();
