@@ -360,7 +360,7 @@ public class BlockMapController : MonoBehaviour {
 		CorePrefab = (GameObject)Resources.Load("Prefab/CorePrefab");
 		DarkMystGeneratorPrefab = (GameObject)Resources.Load("Prefab/DarkMystGeneratorPrefab");
 		KaniBossAPrefab = (GameObject)Resources.Load("Prefab/KaniBossAPrefab");
-		KaniBossBPrefab = (GameObject)Resources.Load("Prefab/KaniAPrefab");
+		KaniBossBPrefab = (GameObject)Resources.Load("Prefab/KaniBossBPrefab");
 		GoldSwitchBlockPrefab = (GameObject)Resources.Load("Prefab/GoldSwitchBlockPrefab");
 		GoldSwitchInvaderPrefab = (GameObject)Resources.Load("Prefab/GoldSwitchInvaderPrefab");
 		GravityBallPrefab = (GameObject)Resources.Load("Prefab/GravityBallPrefab");
@@ -1819,7 +1819,7 @@ public class BlockMapController : MonoBehaviour {
 												} else if (item == "attackon") {
 													value = 8f;
 												} else if (item == "leave") {
-													value = 4f;
+													value = 9f;
 												} else if (item == "mode") {
 													value = 10f;
 												} else if (item == "modelife") {
