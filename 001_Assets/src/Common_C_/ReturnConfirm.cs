@@ -152,7 +152,7 @@ public class ReturnConfirm : UserInterface
                     ServerAPIController.PostMailCreateData();
 
                     //送信するとグロウシーソーシャルイベントを取得します
-                    ServerAPIController.GrowthySocial("6", Preferences.InfoPlayer.Get_LineMid(), "" + Preferences.InfoPlayer.GetClearedRound(), ServerAPIController.SACGameFriendIndex[CurrentMail.SenderId].Get_LineMid(), ServerAPIController.MakeGrowthyTimeNow());
+                    if (ServerAPIController.SACGameFriendIndex.ContainsKey(CurrentMail.SenderId)) ServerAPIController.GrowthySocial("6", Preferences.InfoPlayer.Get_LineMid(), "" + Preferences.InfoPlayer.GetClearedRound(), ServerAPIController.SACGameFriendIndex[CurrentMail.SenderId].Get_LineMid(), ServerAPIController.MakeGrowthyTimeNow());
 
                     Mode = 104;
                 }
