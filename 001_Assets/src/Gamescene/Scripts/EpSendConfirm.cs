@@ -194,11 +194,14 @@ public class EpSendConfirm : UserInterface
 				ServerAPIController.ResetEpSendWait(CurrentUserId);
 
 				// グロウシーアナリティクスへ
-				ServerAPIController.GrowthySocial("6", 
-				                                  Preferences.InfoPlayer.Get_LineMid(), 
-				                                  "" + Preferences.InfoPlayer.GetClearedRound(), 
-				                                  ServerAPIController.SACGameFriendIndex[CurrentUserId].Get_LineMid(), 
-				                                  ServerAPIController.MakeGrowthyTimeNow());
+				if(ServerAPIController.SACGameFriendIndex.ContainsKey(CurrentUserId) == true)
+				{
+					ServerAPIController.GrowthySocial("6", 
+					                                  Preferences.InfoPlayer.Get_LineMid(), 
+					                                  "" + Preferences.InfoPlayer.GetClearedRound(), 
+					                                  ServerAPIController.SACGameFriendIndex[CurrentUserId].Get_LineMid(), 
+					                                  ServerAPIController.MakeGrowthyTimeNow());
+				}
 
 				Mode = 300;
 			}
@@ -243,11 +246,14 @@ public class EpSendConfirm : UserInterface
 				ServerAPIController.ResetEpSendWait(CurrentUserId);
 
 				// グロウシーアナリティクスへ
-				ServerAPIController.GrowthySocial("6", 
-				                                  Preferences.InfoPlayer.Get_LineMid(), 
-				                                  "" + Preferences.InfoPlayer.GetClearedRound(), 
-				                                  ServerAPIController.SACGameFriendIndex[CurrentUserId].Get_LineMid(), 
-				                                  ServerAPIController.MakeGrowthyTimeNow());
+				if(ServerAPIController.SACGameFriendIndex.ContainsKey(CurrentUserId) == true)
+				{
+					ServerAPIController.GrowthySocial("6", 
+					                                  Preferences.InfoPlayer.Get_LineMid(), 
+					                                  "" + Preferences.InfoPlayer.GetClearedRound(), 
+					                                  ServerAPIController.SACGameFriendIndex[CurrentUserId].Get_LineMid(), 
+					                                  ServerAPIController.MakeGrowthyTimeNow());
+				}
 
 				Mode = 300;
 			}
