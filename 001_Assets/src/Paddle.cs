@@ -140,7 +140,7 @@ public class Paddle : MonoBehaviour
 			} else {
 				
 				// パドルが下
-				pos.y += hit.y * 2f + hit.y * 2f - Mathf.Abs(hh.y);
+				pos.y += hit.y * 2f + Hit.y * 2f - Mathf.Abs(hh.y);
 			}
 			
 			// パドル方向を再計算（仮）
