@@ -42,7 +42,7 @@ public class Shadow : MonoBehaviour {
 		}
 
 		if (lightWeight) {
-			if (!target.renderer.enabled) {
+			if (target == null || !target.renderer.enabled) {
 				Release(this);
 			} else {
 				SetLight();
@@ -128,14 +128,16 @@ public class Shadow : MonoBehaviour {
 	// 初期化(影画像を外部から渡す)
 	public void Initialize(GameObject target, Sprite sprite) {
 		this.target = target;
+		color = new Color(0f, 0f, 0f, 1f);
 		lightWeight = true;
 
 		SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
 
 		// 画像の変更
 		spriteRenderer.sprite = sprite;
+		spriteRenderer.color = color;
 
-		Set();
+		SetLight();
 	}
 	
 	// 設定
