@@ -363,7 +363,7 @@ public class Enemy : MonoBehaviour
                 else
                 {
                     DirectAttackType = configAttack.NextAttack;
-                    StartAttack();
+                    StartDirectAttack();
                 }
                 return;
             }
