@@ -1196,7 +1196,7 @@ public class InfoUser
 		this.LineMid = source.LineMid;
 		this.Name = source.Name;
 		this.IconUrl = source.IconUrl;
-		this.UserId = source.Get_UserId();
+		this.UserId = source.UserId;
 		this.Crystal = source.Crystal;
 		this.Energy = source.Energy;
 		this.EnergyRanking = source.EnergyRanking;
