@@ -47,6 +47,10 @@ namespace ZaldaTra
 			StringBuilder builder = new StringBuilder ();
 			var writer = new JsonWriter (builder);
 			writer.WriteObjectStart ();
+			writer.WritePropertyName ("index");
+			writer.Write (index);
+			writer.WritePropertyName ("count");
+			writer.Write (count);
 			writer.WritePropertyName ("itemId");
 			writer.Write (itemId);
 			writer.WritePropertyName ("toMID");
