@@ -111,6 +111,7 @@ public class LineAPIController : MonoBehaviour {
 		Action<string> resumeListener = (obj) => {
 			onGameResume(obj);
 		};
+		mBehavior.onGameResume = resumeListener;
 		Action<string> restartListener = (obj) => {
 			onGameRestart(obj);
 		};
@@ -243,7 +244,7 @@ public class LineAPIController : MonoBehaviour {
 	public static void GetMyGameFriends (int display, int start) {
 		Dictionary<string, object> param = new Dictionary<string, object>();
 		param.Add("display",display);
-		param.Add("start",1);
+		param.Add("start",start);
 
 		CallNative(new ZaldaTra.ZaldaTraRequestDataModel() {
 			serviceId = "getMyGameFriends",
