@@ -44,7 +44,7 @@ public class RegenerateParts : MonoBehaviour
 			this.transform.Rotate( 0.0f, 0.0f, this.blownOffRotation / SceneGameController.GetSlowRatio() ) ;
 			this.blownOffAlpha = this.blownOffSpeed / RegenerateParts.blownOffSpeedDefine ;
 		}
-		else if( this.invader.CheckAliveStrict() && this.invader != null )
+		else if( this.invader != null && this.invader.CheckAliveStrict() )
 		{
 			this.transform.position = this.invader.transform.position ;
 			this.transform.eulerAngles = this.invader.transform.eulerAngles ;
