@@ -112,7 +112,7 @@ public class RegeneratePartsBack : MonoBehaviour
         else
         {
             //インベーダーが生存している間は追従します
-            if (invader.CheckAliveStrict() && invader != null)
+            if (invader != null && invader.CheckAliveStrict())
             {
                 //繋がりを再現しました
                 transform.position = invader.transform.position;
