@@ -257,7 +257,7 @@ public class Mail {
 		}
 		
 		// ソーシャルイベント(メールを受け取ったとき)
-		if (0 != SenderId) {
+		if (0 != SenderId && ServerAPIController.SACGameFriendIndex.ContainsKey(SenderId)) {
 			ServerAPIController.GrowthySocial(
 				// メールを受け取る
 				"7",
