@@ -18,6 +18,7 @@ public class GameRun : IDisposable
 	public Server Server;
 	public string DataPath;
 	public string LoginType;
+	public string Locale;
 	int port;
 	static string[] font;
 
@@ -44,6 +45,8 @@ public class GameRun : IDisposable
 		start.Environment["GAME_SERVER_URL"] = "http://127.0.0.1:" + port;
 		start.Environment["UNITY_DATA_PATH"] = DataPath;
 		start.Environment["LINE_LOGIN_TYPE"] = LoginType;
+		if (Locale != null)
+			start.Environment["LC_ALL"] = Locale;
 		using (Process player = Process.Start(start))
 		{
 			List<string> lines = new List<string>();

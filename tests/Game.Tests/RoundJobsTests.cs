@@ -30,11 +30,14 @@ public class RoundJobsTests
 		}
 	}
 
-	[Fact]
-	public void BossIsDefeatedAndTheClearIsSaved()
+	[Theory]
+	[InlineData(null)]
+	[InlineData("de_DE.UTF-8")]	// a device that writes its numbers "0,5"
+	public void BossIsDefeatedAndTheClearIsSaved(string locale)
 	{
 		using (GameRun run = new GameRun())
 		{
+			run.Locale = locale;
 			User user = run.ReturningAt(6);
 			long medals = user.MedalFree;
 			string seen = run.Play(GameRun.ToPlay(GameRun.Shoot, new[] { "frames 600" }, GameRun.Shoot, new[] { "frames 2400", "screen", "press btn_next", "frames 400", "screen" }));

@@ -276,6 +276,7 @@ public class CommonController : MonoBehaviour
 				DontDestroyOnLoad(gameObject);
 
 				Application.targetFrameRate = 60;													// 60FPS
+				System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;	// 数値は端末の地域によらず「.」区切りで読む
 
 				RunningOnEditor = Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.WindowsEditor;
 
