@@ -144,7 +144,7 @@ public class ReturnConfirm : UserInterface
                     Loading.ForceOn();
 
                     //メール作成をします
-                    ServerAPIController.MailCreateData(CurrentMail.SenderId, 2, 3, CommonController.ReceiveEnergyPoint);
+                    ServerAPIController.MailCreateData(CurrentMail.SenderId, Mail.SendKindReceiveEpUnreturnable, Mail.GetKindEp, CommonController.ReceiveEnergyPoint);
                 }
 
                 if (ServerAPIController.Completed)

@@ -218,46 +218,46 @@ public class MailList : UserInterface {
                     break;
                 }
                 switch(currentMail.SendKind) {
-                case 1: // EPを送ります（直接送信）
+                case Mail.SendKindReceiveEpReturnable: // EPを送ります（直接送信）
                     Mode = 300;
                     break;
-                case 2: // EPを送ります（ボタン遷移）
+                case Mail.SendKindReceiveEpUnreturnable: // EPを送ります（ボタン遷移）
                     Mode = 400;
                     break;
-                case 10: // EPを支援してください
+                case Mail.SendKindRequestEp: // EPを支援してください
                     Mode = 500;
                     break;
-                case 100: // 200プレイおめでとうEP送り（ボタン遷移）
+                case Mail.SendKindBonusEpSend: // 200プレイおめでとうEP送り（ボタン遷移）
                     Mode = 400;
                     break;
-                case 101: // 友だち招待報酬（即時受け取りのみ）
+                case Mail.SendKindBonusInviteEvery: // 友だち招待報酬（即時受け取りのみ）
                     Mode = 200;
                     break;
-                case 102: // 友だち招待ボーナス（即時受け取りのみ）
+                case Mail.SendKindBonusInviteReward: // 友だち招待ボーナス（即時受け取りのみ）
                     Mode = 200;
                     break;
-                case 104: // タイムライン投稿ボーナス（即時受け取りのみ）
+                case Mail.SendKindBonusTimeLinePost: // タイムライン投稿ボーナス（即時受け取りのみ）
                     Mode = 200;
                     break;
-                case 105: // ログインボーナス（即時受け取りのみ）
+                case Mail.SendKindBonusLogin: // ログインボーナス（即時受け取りのみ）
                     Mode = 200;
                     break;
-                case 106: // ランクアップボーナス（即時受け取りのみ）
+                case Mail.SendKindBonusFriendInform: // ランクアップボーナス（即時受け取りのみ）
                     Mode = 200;
                     break;
-                case 107: // 全国ランキング入賞報酬（即時受け取りのみ）
+                case Mail.SendKindBonusRankingWholeReward: // 全国ランキング入賞報酬（即時受け取りのみ）
                     Mode = 200;
                     break;
-                case 108: // 友だちランキング入賞報酬（即時受け取りのみ）
+                case Mail.SendKindBonusRankingFriendReward: // 友だちランキング入賞報酬（即時受け取りのみ）
                     Mode = 200;
                     break;
-                case 109: // カンバン通過報酬（即時受け取りのみ）
+                case Mail.SendKindBonusCheckPointReward: // カンバン通過報酬（即時受け取りのみ）
                     Mode = 200;
                     break;
-                case 110: // レベルアップ報酬（即時受け取りのみ）
+                case Mail.SendKindBonusLevelUpReward: // レベルアップ報酬（即時受け取りのみ）
                     Mode = 200;
                     break;
-                case 199: // 運営からあなたへ
+                case Mail.SendKindManagement: // 運営からあなたへ
                     Mode = 200;
                     break;
                 }
@@ -352,7 +352,7 @@ public class MailList : UserInterface {
         case 500:
             if ( ModeTimer == 0.0f ) {
                 EpSendConfirm.Parent = this;
-                EpSendConfirm.From = 2;
+                EpSendConfirm.From = EpSendConfirm.FromMailList;
                 EpSendConfirm.CurrentMail = currentMail;
                 EpSendConfirm.UnitNumber = unitNumber;
                 EpSendConfirm.CurrentUserId = currentMail.SenderId;
@@ -478,7 +478,7 @@ public class MailList : UserInterface {
             mailListUnit[i] = AddMailListUnit(windowMain, Scroll, ServerAPIController.SACMail[i], i, position, sortingOrder, materialType);
             // ボタンを変化させる
             string textureName = "btn_accept";
-            if ( ServerAPIController.SACMail[i].SendKind == 10 || ServerAPIController.SACMail[i].SendKind == 11 ) {
+            if ( ServerAPIController.SACMail[i].SendKind == Mail.SendKindRequestEp || ServerAPIController.SACMail[i].SendKind == Mail.SendKindRequestKey ) {
                 textureName = "btn_conf";
             }
             buttonMailList[i] = AddMailListButton(windowMain, textureName, position + buttonOffset, buttonHit, sortingOrder + 1, materialType);
@@ -499,8 +499,8 @@ public class MailList : UserInterface {
             int enableCount = 0;
             for ( int i = 0; i < mailListUnitCount; ++i ) {
                 Mail mail = ServerAPIController.SACMail[i];
-                if (mail.SendKind != 10
-                && mail.SendKind != 11
+                if (mail.SendKind != Mail.SendKindRequestEp
+                && mail.SendKind != Mail.SendKindRequestKey
                 && !mail.Processed ) {
                     ++enableCount;
                 }

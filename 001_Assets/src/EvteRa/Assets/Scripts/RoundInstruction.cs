@@ -170,7 +170,7 @@ public class RoundInstruction : UserInterface
 			if(ModeTimer == 0)
 			{
 				EpSendConfirm.Parent = this;
-				EpSendConfirm.From = 0;
+				EpSendConfirm.From = EpSendConfirm.FromRoundInstruction;
 				
 				GameObject gameObject = Instantiate(Resources.Load("Prefab/EpSendConfirmPrefab")) as GameObject;
 				epSendConfirm = gameObject.GetComponent<EpSendConfirm>();

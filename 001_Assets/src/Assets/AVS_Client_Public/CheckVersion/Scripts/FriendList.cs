@@ -147,7 +147,7 @@ public class FriendList : UserInterface
 			if(ModeTimer == 0)
 			{
 				EpSendConfirm.Parent = this;
-				EpSendConfirm.From = 1;
+				EpSendConfirm.From = EpSendConfirm.FromFriendList;
 				GameObject gameObject = GameObject.Instantiate(Resources.Load("Prefab/EpSendConfirmPrefab")) as GameObject;
 				epSendConfirm = gameObject.GetComponent<EpSendConfirm>();
 			}

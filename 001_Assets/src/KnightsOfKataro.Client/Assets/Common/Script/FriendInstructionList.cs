@@ -105,7 +105,7 @@ public class FriendInstructionList : UserInterface
                     if (ModeTimer == 0.0f)
                     {
                         EpSendConfirm.Parent = this;
-                        EpSendConfirm.From = 1;
+                        EpSendConfirm.From = EpSendConfirm.FromFriendList;
                         GameObject gameObject = Instantiate(Resources.Load("Prefab/EpSendConfirmPrefab")) as GameObject;
                         epSendConfirm = gameObject.GetComponent<EpSendConfirm>();
                     }
