@@ -323,7 +323,7 @@ if (LayerName == "wave2-4") Debug.Log(homePosition + " " + offset);
 					GameObject gob = (GameObject)invaderList[index];
 					Invader invader = gob.GetComponent<Invader>();
 					
-					bool lostShield = false;
+					bool edgeReached = false;
 					
 					if (wait == false && skip == false)
 					{
@@ -333,7 +333,7 @@ if (LayerName == "wave2-4") Debug.Log(homePosition + " " + offset);
 						}
 						else
 						{
-							lostShield = invader.Advance(new Vector2(horizontalMove * betweenDirection, 0.0f));
+							edgeReached = invader.Advance(new Vector2(horizontalMove * betweenDirection, 0.0f));
 						}
 					}
 					else
@@ -342,7 +342,7 @@ if (LayerName == "wave2-4") Debug.Log(homePosition + " " + offset);
 					}
 					
 					// Request the direction change when the sideways move reports it.
-					if (lostShield == true)
+					if (edgeReached == true)
 					{
 						downRequest = true;
 					}
