@@ -873,7 +873,7 @@ public class ServerAPIController : MonoBehaviour
 					if (mail.SenderId == 0) {
 						mail.SenderName = "運営";
 					} else if (SACGameFriendIndex.ContainsKey(mail.SenderId)) {
-						InfoUser friend = (InfoUser)SACGameFriendIndex[mail.SenderId];
+						InfoUser friend = SACGameFriendIndex[mail.SenderId];
 						mail.SenderName = friend.Get_Name();
 					} else {
 						continue;
