@@ -729,7 +729,7 @@ public class Scenario : UserInterface
 						case 4:
 							if (s != string.Empty)
 							{
-								offset = float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
+								offset = float.Parse(s);
 							}
 							break;
 						}
