@@ -424,6 +424,11 @@ namespace GameServer
 			case 5: Add(u, "EnergyRanking", count, Data.SettingInts("EnergyRankingMax")[1]); break;
 			case 6: Add(u, "AreaKey", count, 3); break;
 			case 7: AddPaddle(u, (int)count); break;
+			case 8: case 9: case 10: case 11: case 12: case 13:
+				long[] boost = Arr(u, "BoostItemSurplus");
+				boost[kind - 8] = Math.Min(99, boost[kind - 8] + count);
+				SetArr(u, "BoostItemSurplus", boost);
+				break;
 			}
 		}
 

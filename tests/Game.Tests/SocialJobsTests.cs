@@ -214,6 +214,22 @@ public class SocialJobsTests
 	}
 
 	[Fact]
+	public void BoostMailOverTheHoldingLimitIsNotReceived()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.Returning();
+			User player = Player(run);
+			player.Rec["BoostItemSurplus"] = "98," + string.Join(",", Enumerable.Repeat("0", 29));
+			server::GameServer.Mail boost = new server::GameServer.Mail { Id = run.Server.Game.Mails.Count + 1, To = player.Id, SendKind = 199, GetKind = "8", Count = "2", Regist = run.Server.Game.Mails.Max(m => m.Regist) };
+			run.Server.Game.Mails.Add(boost);
+			string seen = run.Play(Map("press btn_mpmassage", "frames 120", "tap 600 325", "frames 60", "screen"));
+			Assert.Contains("これ以上のメッセージを", GameRun.Last(seen));
+			Assert.False(boost.Open);
+		}
+	}
+
+	[Fact]
 	public void InviteLineFriendAndGetTheReward()
 	{
 		using (GameRun run = new GameRun())

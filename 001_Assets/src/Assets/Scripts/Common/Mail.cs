@@ -101,8 +101,29 @@ public class Mail {
 			case GetKindRankingEnergy:
 				energyRankingCount += Count[i];
 				break;
+			case GetKindKey:
+				areaKeyCount += Count[i];
+				break;
 			case GetKindPaddle:
 				paddleCount[Count[i]] ++;
+				break;
+			case GetKindBoost0:
+				boost0Count += Count[i];
+				break;
+			case GetKindBoost1:
+				boost1Count += Count[i];
+				break;
+			case GetKindBoost2:
+				boost2Count += Count[i];
+				break;
+			case GetKindBoost3:
+				boost3Count += Count[i];
+				break;
+			case GetKindBoost4:
+				boost4Count += Count[i];
+				break;
+			case GetKindBoost5:
+				boost5Count += Count[i];
 				break;
 			}
 		}
@@ -229,8 +250,21 @@ public class Mail {
 					);
 				break;
 
+			case GetKindKey:
+				Preferences.InfoPlayer.AddKey(Count[i]);
+				break;
+
 			case GetKindPaddle:
 				Preferences.InfoPlayer.AddPaddle(Count[i]);
+				break;
+
+			case GetKindBoost0:
+			case GetKindBoost1:
+			case GetKindBoost2:
+			case GetKindBoost3:
+			case GetKindBoost4:
+			case GetKindBoost5:
+				Preferences.InfoPlayer.AddBoostItem(GetKind[i] - GetKindBoost0, Count[i]);
 				break;
 			}
 		}
