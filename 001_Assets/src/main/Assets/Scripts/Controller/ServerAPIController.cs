@@ -251,9 +251,8 @@ public class ServerAPIController : MonoBehaviour
 			Count = (int)(long)dict["count"];
 			Data = (List<object>)dict["data"];
 			if (www.responseHeaders.ContainsKey("X-DRAMEVIO-LINEAPPLICATION-SESSIONID")) {
-				SessionId = www.responseHeaders["X-DRAMEVIO-LINEAPPLICATION-SESSIONID"];
+				SessionId = Encoder.AesDecrypt2(www.responseHeaders["X-DRAMEVIO-LINEAPPLICATION-SESSIONID"]);
 			}
-			SessionId = Encoder.AesDecrypt2(SessionId);
 			Completed = true;
 		} else {
 			if (CommonController.DebugServer) {
