@@ -1270,14 +1270,14 @@ public class CommonController : MonoBehaviour
 
 		///////////////////////////////////////////////////////////////////////////////
 		// 読み込み
-		public static IEnumerator ReadText(string path, string target)
+		public static IEnumerator ReadText(string path, Action<string> target)
 		{
 				var www = new WWW(path);
 				yield return www;
 				if (www.error != null) {
-						target = null;
+						target(null);
 				} else {
-						target = www.text;
+						target(www.text);
 				}
 		}
 
